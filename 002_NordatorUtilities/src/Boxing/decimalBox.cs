@@ -1,0 +1,48 @@
+/*
+ * Wraps a decimal in a mutable, serializable reference. IBox.Value returns it as object, and Clone
+ * copies the value into a new box that can then change independently.
+ */
+using System.Xml.Serialization;
+using System;
+
+namespace Nordator.Utilities.Boxing
+{
+	[Serializable]
+	public class decimalBox : IBox, ICloneable
+	{
+		private decimal _value;
+
+		#region Public Constructors
+
+		public decimalBox()
+		{
+		}
+		public decimalBox(decimal val)
+		{
+			_value = val;
+		}
+
+		#endregion
+
+		#region Public Methods
+
+		public decimal Value
+		{
+			get { return _value; }
+			set { _value = value; }
+		}
+
+		public override string ToString()
+		{
+			return _value.ToString();
+		}
+
+        object IBox.Value { get { return this.Value; } }
+
+        public object Clone()
+        {
+            return new decimalBox(this.Value);
+        }
+		#endregion
+	}
+}
