@@ -467,7 +467,7 @@ namespace Nordator.Utilities
 			return (val != null ? val : nullVal);
 		}
 
-		public static string Null2String(DataRow dr, string colName, string nullVal = "", DataRowVersion version = DataRowVersion.Default)
+		public static string Null2String(this DataRow dr, string colName, string nullVal = "", DataRowVersion version = DataRowVersion.Default)
 		{
 			return (!dr.IsNull(dr.Table.Columns[colName], version) ? Null2String(dr[colName, version], nullVal) : nullVal);
 		}

@@ -84,7 +84,7 @@ namespace Nordator.Utilities
         {
             // A single defined member is read directly; only a combination that is not itself a
             // defined member is resolved through its contained flags.
-            if ( enumValue.IsFlagsDefined() && !Enum.IsDefined( enumValue.GetType(), enumValue ) )
+            if ( FlagsAttributeHelper.IsFlagsDefined( enumValue ) && !Enum.IsDefined( enumValue.GetType(), enumValue ) )
                 return GetOrder( GetLowestOrderFlag( enumValue ) );
 
             return GetOrder( enumValue );

@@ -10,6 +10,7 @@ namespace Nordator.Utilities
 public enum eSearchByOperator
 {
     Default = 0, // Equal by default depending on cType
+    Undefined = Default,
     [EnumDescription("=")]
     Equal = 1,
     EqualOrNULL = 2,

@@ -6,6 +6,8 @@ namespace Nordator.Utilities
 public enum eSearchFieldType
 {
     Numeric = 0,
+    Number = Numeric,
+    Integer = Numeric,
     String = 1,
     Date = 2,
     Boolean = 3

@@ -156,7 +156,7 @@ namespace Nordator.Utilities.UI
             base.OnDrawItem(newE);
         }
 
-        protected override void OnItemCheck(ItemCheckEventArgs ice)
+        protected override void OnItemCheck(System.Windows.Forms.ItemCheckEventArgs ice)
         {
             Object item = Items[ice.Index];
 

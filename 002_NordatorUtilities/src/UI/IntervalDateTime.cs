@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
 using Nordator.Utilities.UI;
-using Nordator.SearchObject2;
 
 namespace Nordator.Utilities.UI
 {

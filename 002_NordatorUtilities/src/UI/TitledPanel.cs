@@ -15,6 +15,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using Nordator.Utilities.Properties;
 using System.ComponentModel.Design;
+using System.Windows.Forms.Design;
 using System.Linq;
 
 namespace Nordator.Utilities.UI

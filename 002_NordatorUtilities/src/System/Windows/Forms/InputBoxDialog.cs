@@ -12,6 +12,7 @@ using System.Text;
 using System.Windows.Forms;
 using Nordator.Utilities;
 using Nordator.Utilities.Properties;
+using Resources = Nordator.Utilities.Properties.Resources;
 using Nordator.Utilities.UI;
 
 namespace System.Windows.Forms
