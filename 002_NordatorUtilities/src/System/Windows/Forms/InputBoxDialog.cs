@@ -12,11 +12,11 @@ using System.Text;
 using System.Windows.Forms;
 using Nordator.Utilities;
 using Nordator.Utilities.Properties;
-using Resources = Nordator.Utilities.Properties.Resources;
 using Nordator.Utilities.UI;
 
 namespace System.Windows.Forms
 {
+	using Resources = Nordator.Utilities.Properties.Resources;
 	internal class InputBoxDialog : Form
 	{
 		private static class NativeMethods
