@@ -166,6 +166,7 @@ namespace Nordator.Utilities.UI
         {
             if (base.CheckBoxes)
             {
+                bool wasOnCode = this.onCode;
                 this.onCode = true;
                 foreach (TreeNode node in nodes)
                 {
@@ -175,7 +176,7 @@ namespace Nordator.Utilities.UI
                         this.ChangeAll(node.Nodes, bValor);
                     }
                 }
-                this.onCode = false;
+                this.onCode = wasOnCode;
             }
             return;
         }
