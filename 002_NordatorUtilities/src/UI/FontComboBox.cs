@@ -110,6 +110,7 @@ namespace Nordator.Utilities.UI
             // The 30 pixels added to the widest measured name leave room beyond the text. maxWid
             // only ever grows, so the list never gets narrower.
             DropDownWidth = maxWid + 30;
+            base.OnDropDown(e);
         }
         private int maxWid;
 	}
