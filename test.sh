@@ -15,6 +15,8 @@ fi
 dotnet build Nordator.sln -nologo -v q || exit 1
 
 export MONO_IOMAP=all
+# CUPS with a PDF queue for the grid printing test (tests/print-queue.sh)
+. tests/print-queue.sh && print_queue_start || echo "print queue not started"
 runner="$(dotnet nuget locals global-packages -l | sed "s/^[^:]*: //")xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 passed=0; failed=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
@@ -28,5 +30,6 @@ for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   s=$(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
   passed=$((passed + t - f - s)); failed=$((failed + f + e))
 done
+print_queue_stop
 echo "$passed passed, $failed failed"
 [ "$failed" -eq 0 ]

@@ -74,8 +74,8 @@ namespace Nordator.Utilities.UI.GridView
         /// </summary>
         private int m_pageCount;
         /// <summary>
-        /// Parallel lists with one left edge and one width per visible column, filled once per run
-        /// by CalculateSizes.
+        /// Parallel lists with one left edge and one width per column (0 for a hidden one), filled
+        /// once per run by CalculateSizes.
         /// </summary>
         private List<int> m_columnLefts = new List<int>();
         private List<int> m_columnWidths = new List<int>();
@@ -317,6 +317,7 @@ namespace Nordator.Utilities.UI.GridView
 
                     for (int i = 0; i < DataGridView.Columns.Count; i++)
                     {
+                        if (!DataGridView.Columns[i].Visible) continue;
                         e.Graphics.FillRectangle(Brushes.LightGray, new System.Drawing.Rectangle(m_columnLefts[i], nTop, m_columnWidths[i], m_rowHeight));
                         e.Graphics.DrawRectangle(Pens.Gray, new System.Drawing.Rectangle(m_columnLefts[i], nTop, m_columnWidths[i], m_rowHeight));
                         using (Brush brush = new SolidBrush(DataGridView.Columns[i].InheritedStyle.ForeColor))
@@ -334,6 +335,7 @@ namespace Nordator.Utilities.UI.GridView
                 // grey border.
                 for (int i = 0; i < this.DataGridView.Columns.Count; i++)
                 {
+                    if (!DataGridView.Columns[i].Visible) continue;
                     string value = string.Empty;
                     if (gridRow.Cells[i].Value != null)
                     {
@@ -445,8 +447,13 @@ namespace Nordator.Utilities.UI.GridView
                     this.m_columnLefts.Add(nLeft);
                     this.m_columnWidths.Add(nColumnWidth);
                     nLeft += nColumnWidth;
-                    col++;
                 }
+                else
+                {
+                    this.m_columnLefts.Add(nLeft);
+                    this.m_columnWidths.Add(0);
+                }
+                col++;
             }
         }
 
