@@ -138,7 +138,10 @@ namespace Nordator.Utilities
                     break;
             }
 
-            return drRes | (bTimeout ? DialogResultEx.Timeout : DialogResultEx.None);
+            // The flag is cleared once read, so it reaches only the dialog that timed out.
+            DialogResultEx timeout = bTimeout ? DialogResultEx.Timeout : DialogResultEx.None;
+            bTimeout = false;
+            return drRes | timeout;
         }
 
         #endregion
