@@ -413,7 +413,7 @@ namespace Nordator.Utilities.UI
 
                 if (ShowButton)
                 {
-                    textRect.Width -= chkTitle.Left + chkTitle.Margin.Left + chkTitle.Margin.Right;
+                    textRect.Width -= cmdAction.Width + cmdAction.Margin.Left + cmdAction.Margin.Right;
                 }
 
                 TextFormatFlags flags = TextFormatFlags.EndEllipsis;

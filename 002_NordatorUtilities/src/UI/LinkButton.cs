@@ -396,6 +396,14 @@ namespace Nordator.Utilities.UI
 	        OnClick(EventArgs.Empty);
 	    }
 
+	    protected override void OnClick(EventArgs e)
+	    {
+	        // As a Button does, a click hands DialogResult to the form, which closes a modal one.
+	        Form form = FindForm();
+	        if (form != null) form.DialogResult = dialogResult;
+	        base.OnClick(e);
+	    }
+
 	    public void NotifyDefault(bool value)
 	    {
 	    }
