@@ -96,5 +96,22 @@ namespace Nordator.Utilities.Tests
             Assert.NotSame(d, schedule[monday]);
             Assert.Equal("10:00-12:00 13:00-18:00", Hours(schedule[monday].MergedScheduleWithoutIndisp));
         }
+
+        [Fact]
+        public void U30_SlotToMidnightSplitsAndDayCacheIgnoresTime()
+        {
+            DateTime day = new DateTime(2024, 1, 8);
+            var schedule = new Schedule(new IScheduleItem[]
+            {
+                new Slot { Available = true, StartDate = day.AddHours(18), EndDate = day.AddDays(1) },
+                new Slot { Available = false, StartDate = day.AddHours(20), EndDate = day.AddHours(21) },
+            }, d => new List<IScheduleTask>());
+            Assert.Equal("18:00-20:00 21:00-00:00", Hours(schedule[day].ScheduleWithoutIndisp));
+
+            ScheduleDay cached = schedule[day.AddHours(10)];
+            schedule.AddScheduleItem(new Slot { Available = false, StartDate = day.AddHours(18), EndDate = day.AddHours(19) });
+            Assert.NotSame(cached, schedule[day.AddHours(10)]);
+            Assert.Equal("19:00-20:00 21:00-00:00", Hours(schedule[day.AddHours(10)].ScheduleWithoutIndisp));
+        }
     }
 }

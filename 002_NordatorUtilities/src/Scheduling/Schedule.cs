@@ -265,10 +265,6 @@ namespace Nordator.Utilities.Scheduling
             _tasks = null;
         }
 
-        /// <summary>
-        /// Finds day keys only when they were stored at midnight, since the indexer keys by the
-        /// DateTime as given.
-        /// </summary>
         public void ResetCache(DateTime justForDay)
         {
             if (_daysCache != null && _daysCache.ContainsKey(justForDay.Date))
@@ -314,12 +310,13 @@ namespace Nordator.Utilities.Scheduling
 
         /// <summary>
         /// The day copies its entries when it is built, so entry changes show only after a reset
-        /// removes it. Keys include any time part passed.
+        /// removes it. Keys are the date without its time part.
         /// </summary>
         public ScheduleDay this[DateTime date]
         {
             get
             {
+                date = date.Date;
                 if (_daysCache == null)
                     _daysCache = new Dictionary<DateTime, ScheduleDay>();
 

@@ -136,9 +136,9 @@ namespace Nordator.Utilities.Scheduling
                         }
                         else        // horário dividido em dois
                         {
-                            // The slot is split only when the block lies strictly inside it by
-                            // time of day; any other case reaching here removes the whole slot.
-                            if (horario.EndDate.TimeOfDay > interseccao.EndDate.TimeOfDay && horario.StartDate.TimeOfDay < interseccao.StartDate.TimeOfDay)
+                            // The slot is split only when the block lies strictly inside it; any
+                            // other case reaching here removes the whole slot.
+                            if (horario.EndDate > interseccao.EndDate && horario.StartDate < interseccao.StartDate)
                             {
                                 IScheduleItem encurtado1 = (IScheduleItem)horario.Clone();
                                 encurtado1.EndDate = interseccao.StartDate;
