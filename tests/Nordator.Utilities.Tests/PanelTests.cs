@@ -20,7 +20,7 @@ namespace Nordator.Utilities.Tests
             {
                 var panel = new TitledPanel { TitleText = "Dados" };
                 var panel2 = new TitledPanel2 { Left = 250, TitleText = "Mais" };
-                var text = new TextBox();
+                var text = new TextBox { Dock = DockStyle.Top };
                 panel.Controls.Add(text);
                 panel2.InnerPanel.Controls.Add(new TextBox());
                 panel2.InnerPanel.Controls.Add(new TextBox { Height = 40 });
@@ -38,7 +38,7 @@ namespace Nordator.Utilities.Tests
                 TitleButton(panel).PerformClick();
                 Assert.Equal(96, panel.Height);
                 Assert.Equal(2, changes);
-                Assert.True(text.Top >= 22);
+                Assert.Equal(23, text.Top);
 
                 panel2.LineUpContent();
                 Assert.Equal(new[] { 0, text.Height + 2 }, panel2.InnerControls.Select(c => c.Top));

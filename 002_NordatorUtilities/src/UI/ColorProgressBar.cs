@@ -536,7 +536,7 @@ namespace Nordator.Utilities.UI
             // Fill width in pixels, e.g. default width 150 (track end 149), x0 1, Value 50 of
             // 0..100: 148 * 50 / 100 = 74, less 5 to stay inside the border gives 69, with at
             // least 1 pixel kept.
-            int xFull = (width - x0) * _Value / (_Maximum - _Minimum);
+            int xFull = (width - x0) * (_Value - _Minimum) / (_Maximum - _Minimum);
             xFull = xFull - 5;
             if (xFull < 1) xFull = 1;
             // Starts two pixels in from the track's left edge and leaves 2 pixels above and 3
