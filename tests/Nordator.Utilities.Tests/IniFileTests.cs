@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using Nordator.Utilities;
+using Xunit;
+
+namespace Nordator.Utilities.Tests
+{
+    public class IniFileTests
+    {
+        enum Section { Window }
+        enum Key { Maximized, Top }
+
+        [Fact]
+        public void U42_WritesAndReadsBackValuesMissingKeyGivesDefault()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".ini");
+            try
+            {
+                var ini = new IniFile(path);
+                ini.WriteValue("Main", "Name", "first");
+                ini.WriteValue("Main", "Name", "Ana Silva");
+                ini.WriteValue("Main", "Count", 42);
+                ini.WriteValue("Main", "Enabled", true);
+                ini.WriteValue(Section.Window, Key.Top, 7);
+                ini.WriteValue(Section.Window, Key.Maximized, true);
+
+                var again = new IniFile(path);
+                Assert.Equal("Ana Silva", again.ReadValue("Main", "Name"));
+                Assert.Equal(42, again.ReadValueAsInt("Main", "Count"));
+                Assert.True(again.ReadValueAsBool("Main", "Enabled"));
+                Assert.Equal(7, again.ReadValueAsInt(Section.Window, Key.Top));
+                Assert.True(again.ReadValueAsBool(Section.Window, Key.Maximized));
+                Assert.Equal("none", again.ReadValue("Main", "Missing", "none"));
+                Assert.Equal(5, again.ReadValueAsInt("Other", "Count", 5));
+                Assert.Equal(-1, again.ReadValueAsInt("Main", "Name", -1));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
