@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Installs what is missing (Debian's Mono, Xvfb, libgdiplus), builds everything, runs all tests under
+# Installs what is missing (Debian's Mono, Xvfb, libgdiplus, gcc), builds everything, runs all tests under
 # Mono and Xvfb, and ends with a line "N passed, N failed".
 set -u
 cd "$(dirname "$0")"
@@ -7,6 +7,7 @@ need=()
 command -v mono >/dev/null || need+=(mono-complete)
 command -v xvfb-run >/dev/null || need+=(xvfb)
 command -v xauth >/dev/null || need+=(xauth)
+command -v gcc >/dev/null || need+=(gcc)
 [ -e /usr/lib/libgdiplus.so ] || [ -e /usr/lib/libgdiplus.so.0 ] || ls /usr/lib/*/libgdiplus.so* >/dev/null 2>&1 || need+=(libgdiplus)
 if [ ${#need[@]} -gt 0 ]; then
   apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null || exit 1
