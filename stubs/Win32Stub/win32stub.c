@@ -198,6 +198,67 @@ int SetWindowText(void *hWnd, const char *lpString) { return 1; }
 
 int EndDialog(void *hDlg, intptr_t nResult) { return 1; }
 
+int GetClassName(void *hWnd, char *lpClassName, int nMaxCount)
+{
+    if (lpClassName && nMaxCount > 0)
+        lpClassName[0] = 0;
+    return 0;
+}
+
+/* ---- user32: windows, rectangles, device contexts ---- */
+
+typedef struct { int left, top, right, bottom; } RECT;
+
+int EnableWindow(void *hWnd, int bEnable) { return 0; }
+
+int SetForegroundWindow(void *hWnd) { return 1; }
+
+int IsIconic(void *hWnd) { return 0; }
+
+int ShowWindowAsync(void *hWnd, int nCmdShow) { return 1; }
+
+void *GetDesktopWindow(void) { return NULL; }
+
+void *GetForegroundWindow(void) { return NULL; }
+
+int GetClientRect(void *hWnd, RECT *rect)
+{
+    memset(rect, 0, sizeof *rect);
+    return 1;
+}
+
+int GetWindowRect(void *hWnd, RECT *rect)
+{
+    memset(rect, 0, sizeof *rect);
+    return 1;
+}
+
+int InvalidateRect(void *hWnd, RECT *rect, int bErase) { return 1; }
+
+void *GetDC(void *hWnd) { return NULL; }
+
+void *GetWindowDC(void *hWnd) { return NULL; }
+
+int ReleaseDC(void *hWnd, void *hDC) { return 1; }
+
+intptr_t GetWindowLongPtr(void *hWnd, intptr_t nIndex) { return 0; }
+
+int EnumThreadWindows(unsigned int dwThreadId, void *lpfn, intptr_t lParam) { return 1; }
+
+/* ---- gdi32 ---- */
+
+int BitBlt(void *hdcDest, int nXDest, int nYDest, int nWidth, int nHeight, void *hdcSrc, int nXSrc, int nYSrc, unsigned int dwRop)
+{
+    return 1;
+}
+
+/* ---- avicap32 ---- */
+
+int capCreateCaptureWindowA(const char *lpszWindowName, int dwStyle, int x, int y, int nWidth, int nHeight, int hWndParent, int nID)
+{
+    return 0;
+}
+
 /* ---- advapi32: registry (no keys exist) ---- */
 
 #define ERROR_FILE_NOT_FOUND 2
