@@ -126,7 +126,7 @@ namespace Nordator.Utilities
                 if (providerType == eComponentDataProvider.OleDb) // La división usada para Jet 4.0 y access tiene el problema de que no obtiene el número entero truncado
                     bitComp += "((" + _field + " \\ " +  _valLong.ToString() + ") MOD 2)";
                 else if (providerType == eComponentDataProvider.ADO_NET)
-                    bitComp += "(CONVERT(" + _field + " / " + _valLong.ToString()  + ",'System.Int32') % 2)";
+                    bitComp += "(CONVERT((" + _field + " - " + _field + " % " + _valLong.ToString() + ") / " + _valLong.ToString()  + ",'System.Int32') % 2)";
                 else
                     bitComp += "(" + _field + " & " +  _valLong.ToString() + ")";
             }

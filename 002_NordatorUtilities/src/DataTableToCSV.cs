@@ -47,14 +47,14 @@ namespace Nordator.Utilities
         public static void WriteToStream(TextWriter stream, DataTable table, bool header, bool quoteall, string separator)
         {
             // Header captions go through the same quoting as data, so a caption containing a quote
-            // or semicolon is quoted too. A table with no columns writes nothing at all, not even
+            // or the separator is quoted too. A table with no columns writes nothing at all, not even
             // line breaks.
             if ( header )
             {
                 // Título
                 for ( int i = 0; i < table.Columns.Count; ++i )
                 {
-                    WriteItem( stream, table.Columns[i].Caption, quoteall );
+                    WriteItem( stream, table.Columns[i].Caption, quoteall, separator );
                     // Every column except the last is followed by the separator, and the last by
                     // '\n'; for example, three columns give a;b;c\n.
                     if ( i < table.Columns.Count - 1 )
@@ -75,7 +75,7 @@ namespace Nordator.Utilities
                 {
                     // Fields are read by column index, which keeps them in the same order as the
                     // header captions.
-                    WriteItem( stream, row[i], quoteall );
+                    WriteItem( stream, row[i], quoteall, separator );
                     if ( i < table.Columns.Count - 1 )
                     {
                         stream.Write( separator );
@@ -100,17 +100,17 @@ namespace Nordator.Utilities
         /// <param name="stream">Destino do dado (<see cref="TextWriter"/>)</param>
         /// <param name="item">Dado</param>
         /// <param name="quoteall">Aspas em todos os valores (<see cref="DataRow"/>)?</param>
-        private  static void WriteItem(TextWriter stream, object item, bool quoteall)
+        private  static void WriteItem(TextWriter stream, object item, bool quoteall, string separator)
         {
             // A null item writes nothing, which leaves an empty field between the separators.
             if ( item == null )
                 return;
 
             string str = item.ToString();
-            // Quoting applies when it is requested, or when the text holds a double quote,
-            // semicolon, carriage return or newline. Inner quotes are doubled, so He said "hi"
+            // Quoting applies when it is requested, or when the text holds a double quote, the
+            // separator, a carriage return or a newline. Inner quotes are doubled, so He said "hi"
             // becomes "He said ""hi""".
-            if ( quoteall || str.IndexOfAny( "\";\n\r".ToCharArray() ) > -1 )
+            if ( quoteall || str.IndexOfAny( ( "\"\n\r" + separator ).ToCharArray() ) > -1 )
                 stream.Write( '"' + str.Replace( "\"", "\"\"" ) + '"' );
             else
                 stream.Write( str );

@@ -82,7 +82,7 @@ namespace Nordator.Utilities
             // Empty server, username or password parts keep the current values: localhost for the
             // server and null for the credentials on a new instance.
             if (!string.IsNullOrEmpty(parts[0])) this.ServerAddress = parts[0]; // Server address
-            int.TryParse(parts[1], out this.Port); // Port
+            if (!int.TryParse(parts[1], out this.Port)) this.Port = this.GetDefaultPort(); // Port
             // bool.TryParse accepts True or False in any letter case and sets UseSSL to false for
             // anything else.
             bool.TryParse(parts[2], out this.UseSSL); // UseSSL

@@ -65,10 +65,10 @@ namespace Nordator.Utilities
 
                     foreach (object val in Enum.GetValues(t))
                     {
-                        if ((((long)val) & Convert.ToInt64(e)) == (long)val)
+                        if ((Convert.ToInt64(val) & Convert.ToInt64(e)) == Convert.ToInt64(val))
                         {
                             EnumDescriptionAttribute ed = (EnumDescriptionAttribute)Attribute.GetCustomAttribute(t.GetField(Enum.ToObject(t, val).ToString()), typeof(EnumDescriptionAttribute));
-                            items.Add((ed == null) ? e.ToString() : ed.Description);
+                            items.Add((ed == null) ? val.ToString() : ed.Description);
                         }
                     }
                     items.Sort((a,b)=> { return a.CompareTo(b); });
@@ -151,7 +151,7 @@ namespace Nordator.Utilities
             }
             else
             {
-                return (Enum)(object)0;
+                return (Enum)Enum.ToObject(enumType, 0);
             }
         }
         /// <summary>
@@ -214,8 +214,8 @@ namespace Nordator.Utilities
             // Create a list with the enum values and descriptions
             List<ListItem> items = new List<ListItem>(arrType.Length);
             foreach (object el in arrType)
-                if ((int)el >= 0)
-                    items.Add(new ListItem((int)el, GetDescription((Enum)el)));
+                if (Convert.ToInt32(el) >= 0)
+                    items.Add(new ListItem(Convert.ToInt32(el), GetDescription((Enum)el)));
 
             if (bAddEmpty)
             {
@@ -232,7 +232,7 @@ namespace Nordator.Utilities
             System.Collections.ArrayList arrType = new System.Collections.ArrayList(Enum.GetValues(enumType));
             for (int i = 0; i < arrType.Count; i++)
             {
-                ctrl.Items.Add(new System.Web.UI.WebControls.ListItem(EnumDescription.GetDescription((Enum)arrType[i]), ((int)arrType[i]).ToString()));
+                ctrl.Items.Add(new System.Web.UI.WebControls.ListItem(EnumDescription.GetDescription((Enum)arrType[i]), Convert.ToInt32(arrType[i]).ToString()));
             }
             if (ctrl.Items.Count > 0)
                 ctrl.SelectedIndex = 0;

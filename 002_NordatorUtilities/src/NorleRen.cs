@@ -188,6 +188,8 @@ namespace Nordator.Utilities
 			{
 				dia = D + E - 9;
 				mes = 4;
+				if (dia == 26 || (dia == 25 && D == 28 && (11 * M + 11) % 30 < 19))
+					dia -= 7;
 			}
 			else
 			{
@@ -378,6 +380,7 @@ namespace Nordator.Utilities
         {
             List<long> parts = new List<long>();
             number = number.TrimStart(' ', '0');
+            number = number.PadLeft((number.Length + 17) / 18 * 18, '0');
             for (int i = 0; i < number.Length; i += 18)
             {
                 long numtemp;
@@ -387,7 +390,7 @@ namespace Nordator.Utilities
                 parts.Add(numtemp);
             }
             List<byte> bytes = parts.SelectMany(n => BitConverter.GetBytes(n)).ToList();
-            int lengthToTake = bytes.FindLastIndex(n => n != 0) + 1;
+            int lengthToTake = Math.Max(bytes.FindLastIndex(n => n != 0) + 1, bytes.Count - 7);
 			return Convert.ToBase64String(bytes.ToArray(), 0, lengthToTake);
         }
 
@@ -404,7 +407,7 @@ namespace Nordator.Utilities
 			}
 
 			string sRet = string.Empty;
-			parts.ForEach(n => sRet += n.ToString());
+			parts.ForEach(n => sRet += sRet.Length == 0 ? n.ToString() : n.ToString("D18"));
             return sRet;
         }
         #endregion Encryption - Extensão para encriptar números grandes (inteiros com mais de 64 bits)
@@ -572,7 +575,7 @@ namespace Nordator.Utilities
 		public static int Null2Int(DataRow dr, int index, int nullVal = -1, DataRowVersion version = DataRowVersion.Default)
 		{
 			if (index < 0)
-				return -1;
+				return nullVal;
 
 			return Null2Int(dr[index, version], nullVal);
 		}
