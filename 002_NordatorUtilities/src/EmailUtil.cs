@@ -165,6 +165,7 @@ namespace Nordator.Utilities
                 {
                     message.ReplyToList.Add(new MailAddress(this.ReplyTo));
                 }
+                avw = avw ?? this.AlternateView;
                 if (avw != null)
                 {
                     message.AlternateViews.Add(avw);

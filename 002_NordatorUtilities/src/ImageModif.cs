@@ -113,11 +113,11 @@ namespace Nordator.Utilities
                     {
                         clr = _bmp.GetPixel(x, y);
                         int r = clr.R + step, g = clr.G + step, b = clr.B + step;
-                        if (r < 0) r = 1;
+                        if (r < 0) r = 0;
                         if (r > 255) r = 255;
-                        if (g < 0) g = 1;
+                        if (g < 0) g = 0;
                         if (g > 255) g = 255;
-                        if (b < 0) b = 1;
+                        if (b < 0) b = 0;
                         if (b > 255) b = 255;
                         _bmp.SetPixel(x, y, Color.FromArgb(
                             (byte)r, (byte)g, (byte)b));

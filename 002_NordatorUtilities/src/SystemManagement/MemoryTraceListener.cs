@@ -135,7 +135,7 @@ namespace Nordator.Utilities.SystemManagement
         internal static KeyValuePair<DateTime, string> ParseTraceLine(string sTraceLine)
         {
             DateTime dt;
-            string[] arrLine = sTraceLine.Split(new char[] { '-' }, 1, StringSplitOptions.RemoveEmptyEntries);
+            string[] arrLine = sTraceLine.Split(new char[] { '-' }, 2, StringSplitOptions.RemoveEmptyEntries);
             if (arrLine.Length > 1 && DateTime.TryParse(arrLine[0], out dt))
             {
                 return new KeyValuePair<DateTime, string>(dt, arrLine[1]);

@@ -147,7 +147,7 @@ namespace Nordator.Utilities.Update
 			foreach (string sFolder in Directory.GetDirectories(sSubFolder))
 			{
 				string sFolderName = Path.GetFileName(sFolder);
-				Update(sSourceFolder, ignoreVersion, Path.Combine(sPath, sFolderName));
+				retValue &= Update(sSourceFolder, ignoreVersion, Path.Combine(sPath, sFolderName));
 				if (Directory.GetFiles(sFolder).Length == 0)
 				{
 					// erase folder if all files were moved (no logging)
