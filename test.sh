@@ -8,12 +8,28 @@ command -v mono >/dev/null || need+=(mono-complete)
 command -v xvfb-run >/dev/null || need+=(xvfb)
 command -v xauth >/dev/null || need+=(xauth)
 command -v gcc >/dev/null || need+=(gcc)
+ls /usr/lib/*/libXtst.so.6 >/dev/null 2>&1 || need+=(libxtst6)  # X test extension: real key/mouse events (U44)
 [ -e /usr/lib/libgdiplus.so ] || [ -e /usr/lib/libgdiplus.so.0 ] || ls /usr/lib/*/libgdiplus.so* >/dev/null 2>&1 || need+=(libgdiplus)
 if [ ${#need[@]} -gt 0 ]; then
   apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null || exit 1
 fi
 
 dotnet build Nordator.sln -nologo -v q || exit 1
+
+# --- SMTP server for the e-mail tests (U33): Debian's python3-aiosmtpd on 127.0.0.1, on a free port, keeping
+# each message it receives in a Maildir that the tests read (NORDATOR_SMTP_PORT, NORDATOR_SMTP_MAILDIR).
+/usr/bin/python3 -c 'import aiosmtpd' 2>/dev/null \
+  || { apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq python3-aiosmtpd >/dev/null; } || exit 1
+smtp_dir=$(mktemp -d)
+export NORDATOR_SMTP_MAILDIR="$smtp_dir/maildir"
+export NORDATOR_SMTP_PORT=$(/usr/bin/python3 -c 'import socket; s = socket.socket(); s.bind(("127.0.0.1", 0)); print(s.getsockname()[1])')
+/usr/bin/python3 -m aiosmtpd -n -l "127.0.0.1:$NORDATOR_SMTP_PORT" -c aiosmtpd.handlers.Mailbox "$NORDATOR_SMTP_MAILDIR" >"$smtp_dir/log" 2>&1 &
+smtp_pid=$!
+for i in $(seq 50); do
+  /usr/bin/python3 -c "import socket; socket.create_connection(('127.0.0.1', $NORDATOR_SMTP_PORT), 1)" 2>/dev/null && break
+  sleep 0.2
+done
+# --- end SMTP server start ---
 
 export MONO_IOMAP=all
 runner="$(dotnet nuget locals global-packages -l | sed "s/^[^:]*: //")xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
@@ -29,5 +45,6 @@ for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
   s=$(echo "$line" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
   passed=$((passed + t - f - s)); failed=$((failed + f + e))
 done
+kill "$smtp_pid" 2>/dev/null; wait "$smtp_pid" 2>/dev/null; rm -rf "$smtp_dir"  # --- SMTP server stop ---
 echo "$passed passed, $failed failed"
 [ "$failed" -eq 0 ]
