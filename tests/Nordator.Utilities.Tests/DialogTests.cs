@@ -1,14 +1,59 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Nordator.Utilities;
+using Nordator.Utilities.UI;
 using Xunit;
 
 namespace Nordator.Utilities.Tests
 {
     public class DialogTests
     {
+        // Closes the first modal dialog that opens with the given result.
+        static Timer CloseModalWith(DialogResult result)
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                if (dialog != null)
+                {
+                    timer.Stop();
+                    dialog.DialogResult = result;
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        [Fact]
+        public void U46_ResultsWithoutTimeoutComeBackAsDialogResultEx()
+        {
+            using (CloseModalWith(DialogResult.No))
+                Assert.Equal(DialogResultEx.No, MessageBoxEx.Show("Save changes?", "U46", MessageBoxButtons.YesNo));
+            using (var dlg = new ColorDialog())
+            using (CloseModalWith(DialogResult.OK))
+                Assert.Equal(DialogResultEx.OK, CommonDialogEx.ShowDialog(dlg, 0));
+            Assert.Equal(DialogResultEx.None, CommonDialogEx.ShowDialog(null, 0));
+        }
+
+        [Fact]
+        public void U46_DialogWithoutTimeoutAfterATimedOutOneIsNoTimeout()
+        {
+            // A timed box cannot be armed under Mono (Process.Threads lists null threads), so the
+            // test sets the flag that the helper's timer sets when the time is up.
+            typeof(MessageBoxEx).Assembly.GetType("Nordator.Utilities.DialogTimeoutHelper")
+                .GetField("bTimeout", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+            using (CloseModalWith(DialogResult.OK))
+                Assert.Equal(DialogResultEx.OK | DialogResultEx.Timeout, MessageBoxEx.Show("Texto", "U46"));
+            using (CloseModalWith(DialogResult.OK))
+                Assert.Equal(DialogResultEx.OK, MessageBoxEx.Show("Texto", "U46"));
+            using (CloseModalWith(DialogResult.OK))
+                Assert.Equal(DialogResultEx.OK, MessageBoxEx.Show("Texto", "U46", 0));
+        }
+
         class WaitForm : frmWait
         {
             public ProgressBar Main { get { return pgbProgress; } }
@@ -22,7 +67,7 @@ namespace Nordator.Utilities.Tests
             {
                 IWaitDisplay display = wait;
                 display.Show();
-                var worker = new Thread(() =>
+                var worker = new System.Threading.Thread(() =>
                 {
                     display.InfoText = "A copiar";
                     display.ShowChildProgress = true;
@@ -59,38 +104,19 @@ namespace Nordator.Utilities.Tests
         }
 
         [Fact]
-        public void U46_DialogWithoutTimeoutAfterATimedOutOneIsNoTimeout()
+        public void U59_CursorThatCannotLoadGivesTheDefault()
         {
-            // A timed box cannot be armed under Mono (Process.Threads lists null threads), so the
-            // test sets the flag while a box is shown, as the helper's timer does when time is up.
-            FieldInfo flag = typeof(MessageBoxEx).Assembly.GetType("Nordator.Utilities.DialogTimeoutHelper")
-                .GetField("bTimeout", BindingFlags.NonPublic | BindingFlags.Static);
-            DialogResultEx timedOut = ShowAndAnswer(() => MessageBoxEx.Show("Texto", "U46"), f => flag.SetValue(null, true));
-
-            Assert.Equal(DialogResultEx.OK | DialogResultEx.Timeout, timedOut);
-            Assert.Equal(DialogResultEx.OK, ShowAndAnswer(() => MessageBoxEx.Show("Texto", "U46"), f => { }));
-            Assert.Equal(DialogResultEx.OK, ShowAndAnswer(() => MessageBoxEx.Show("Texto", "U46", 0), f => { }));
-        }
-
-        static DialogResultEx ShowAndAnswer(Func<DialogResultEx> show, Action<Form> beforeClose)
-        {
-            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            string path = Path.GetTempFileName();
+            try
             {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms)
-                    {
-                        if (f.Text == "U46")
-                        {
-                            timer.Stop();
-                            beforeClose(f);
-                            f.DialogResult = DialogResult.OK;
-                            return;
-                        }
-                    }
-                };
-                timer.Start();
-                return show();
+                File.WriteAllText(path, "not a cursor");
+                Assert.Same(Cursors.Hand, CursorFactory.Create(path, Cursors.Hand));
+                using (var stream = new MemoryStream(new byte[] { 0, 0, 2, 0, 1, 0 }))
+                    Assert.Same(Cursors.Cross, CursorFactory.Create(stream, Cursors.Cross));
+            }
+            finally
+            {
+                File.Delete(path);
             }
         }
     }
