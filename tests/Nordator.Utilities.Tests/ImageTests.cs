@@ -84,5 +84,41 @@ namespace Nordator.Utilities.Tests
                 back.Close();
             }
         }
+
+        [Fact]
+        public void U51_GrabsRunTheWindowsCallsUpToTheEmptyDeviceContext()
+        {
+            // The stand-in gives an empty window rectangle and device context, from which GDI+
+            // cannot make a Graphics: no pixels can be grabbed here.
+            using (var form = new Form())
+            {
+                form.Show();
+                Assert.Throws<OutOfMemoryException>(() => PrintScreen.GrabDesktop());
+                Assert.Throws<OutOfMemoryException>(() => PrintScreen.GrabActiveWindow(true));
+                Assert.Throws<OutOfMemoryException>(() => PrintScreen.GrabWindow(form.Handle, false));
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void U52_WebCamWithoutADeviceStaysStopped()
+        {
+            using (var form = new Form())
+            using (var cam = new WebCam { ContainerControl = form, TimeToCapture = 50 })
+            {
+                form.Show();
+                var states = new System.Collections.Generic.List<WebCam.WebCamStatus>();
+                int frames = 0;
+                cam.StatusChanged += (s, e) => states.Add(cam.Status);
+                cam.ImageCaptured += (s, e) => frames++;
+
+                cam.Start();
+                Application.DoEvents();
+                Assert.Equal(new[] { WebCam.WebCamStatus.Starting, WebCam.WebCamStatus.Stopped }, states.ToArray());
+                Assert.Equal(0, frames);
+                Assert.True(form.Enabled);
+                form.Close();
+            }
+        }
     }
 }
