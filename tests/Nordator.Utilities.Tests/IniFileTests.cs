@@ -39,5 +39,13 @@ namespace Nordator.Utilities.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void U43_RegistryViewsGiveNullWhenTheKeyDoesNotOpen()
+        {
+            // The Windows API stand-in has no registry, so every open fails as for a missing key.
+            Assert.Null(RegistryKeyEx.RegistryWOW6432.GetRegKey64(RegistryKeyEx.RegHive.HKEY_LOCAL_MACHINE, @"SOFTWARE\Nordator", "Path"));
+            Assert.Null(RegistryKeyEx.RegistryWOW6432.GetRegKey32(RegistryKeyEx.RegHive.HKEY_CURRENT_USER, @"Software\Nordator", "Path"));
+        }
     }
 }
