@@ -29,11 +29,8 @@ namespace Nordator.Utilities.Combinatorial
 
 		#region Constructors
 
-		protected CombinatorialBase( System.Array arrayObjects, int nKlass )
+		protected CombinatorialBase( System.Array arrayObjects, int nKlass ) : this( (IList)arrayObjects, nKlass )
 		{
-			m_arrayObjects = new object[arrayObjects.Length];
-			arrayObjects.CopyTo( m_arrayObjects, 0 );
-			Initialize( nKlass );
 		}
 
 		protected CombinatorialBase( IList listObjects, int nKlass )
