@@ -34,10 +34,13 @@ done
 export MONO_IOMAP=all
 # CUPS with a PDF queue for the grid printing test (tests/print-queue.sh)
 . tests/print-queue.sh && print_queue_start || echo "print queue not started"
-runner="$(dotnet nuget locals global-packages -l | sed "s/^[^:]*: //")xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+runner="$(dotnet nuget locals global-packages -l | sed "s/^[^:]*: //")xunit.runner.console/2.9.3/tools/net48"
 passed=0; failed=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
-  out=$(xvfb-run -a mono "$runner" "$dll" -parallel none 2>&1)
+  # No app domain: unloading one at the end aborts Mono's timer thread, and the run can hang there. A copy
+  # of the runner in the test output folder keeps that folder the base directory.
+  cp "$runner"/xunit.console.exe "$runner"/xunit.console.exe.config "$runner"/xunit.runner.*.dll "$(dirname "$dll")"/
+  out=$(xvfb-run -a mono "$(dirname "$dll")/xunit.console.exe" "$dll" -noappdomain -parallel none 2>&1)
   echo "$out"
   line=$(echo "$out" | grep -E 'Total: [0-9]+' | tail -1)
   if [ -z "$line" ]; then failed=$((failed + 1)); continue; fi
