@@ -32,7 +32,8 @@ namespace Nordator.Utilities
                 t = e.GetType();
                 foreach (object val in Enum.GetValues(t))
                 {
-                    if (((int)val & Convert.ToInt32(e)) == (int)val)
+                    // A zero member is in no other value, though 0 & x == 0.
+                    if (((int)val & Convert.ToInt32(e)) == (int)val && ((int)val != 0 || Convert.ToInt32(e) == 0))
                     {
                         ed = (EnumDescriptionAttribute)Attribute.GetCustomAttribute(t.GetField(Enum.ToObject(t, val).ToString()), typeof(EnumDescriptionAttribute));
                         if (ed != null && !string.IsNullOrEmpty(ed.Description))
@@ -65,7 +66,7 @@ namespace Nordator.Utilities
 
                     foreach (object val in Enum.GetValues(t))
                     {
-                        if ((Convert.ToInt64(val) & Convert.ToInt64(e)) == Convert.ToInt64(val))
+                        if ((Convert.ToInt64(val) & Convert.ToInt64(e)) == Convert.ToInt64(val) && (Convert.ToInt64(val) != 0 || Convert.ToInt64(e) == 0))
                         {
                             EnumDescriptionAttribute ed = (EnumDescriptionAttribute)Attribute.GetCustomAttribute(t.GetField(Enum.ToObject(t, val).ToString()), typeof(EnumDescriptionAttribute));
                             items.Add((ed == null) ? val.ToString() : ed.Description);

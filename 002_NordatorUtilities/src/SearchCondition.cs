@@ -245,12 +245,14 @@ namespace Nordator.Utilities
                      string cmp = cmdBuilder.GetValue(condition.Type, condition.Value, false, false);
                      // The type's default value is found from the runtime type of Value and
                      // formatted the same way as the compared value.
-                     string defValue = cmdBuilder.GetValue(condition.Type, NorleRen.GetDefaultValue(condition.Value.GetType()), false, false);
+                     object def = NorleRen.GetDefaultValue(condition.Value.GetType());
+                     string defValue = cmdBuilder.GetValue(condition.Type, def, false, false);
                      // If the value differs from the default, NULL fields are replaced by the
                      // default. For example, an int 5 gives "ISNULL(F, 0) <op> 5". If the value
-                     // equals the default (0), that replacement would make NULL compare like 0, so
-                     // an explicit "OR (F IS NULL)" is written instead.
-                     if (cmp != defValue)
+                     // equals the default (0), that replacement would make NULL compare like 0,
+                     // and a null default (a string's) would make NULL never differ, so an
+                     // explicit "OR (F IS NULL)" is written instead.
+                     if (def != null && cmp != defValue)
                         command.Append(" (ISNULL(" + condition.Field + ", " + defValue + ") " + cmdBuilder.GetOperator(op, condition.Value) + " " + cmp + ") ");
                      else
                         command.Append(" ((" + condition.Field + " " + cmdBuilder.GetOperator(op, condition.Value) + " " + cmp + ") OR (" + condition.Field + " IS NULL)) ");

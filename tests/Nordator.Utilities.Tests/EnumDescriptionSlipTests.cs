@@ -15,6 +15,23 @@ namespace Nordator.Utilities.Tests
             C = 4
         }
 
+        [Flags]
+        public enum Rights
+        {
+            [EnumDescription("Nenhuma")] None = 0,
+            [EnumDescription("Leitura")] Read = 1,
+            [EnumDescription("Escrita")] Write = 2
+        }
+
+        // Issue 13 item 2: the zero member matches the value 0 alone.
+        [Fact]
+        public void U8_FlagsZeroMemberOnlyDescribesZero()
+        {
+            Assert.Equal("Escrita, Leitura", EnumDescription.GetDescription(Rights.Read | Rights.Write));
+            Assert.Equal("Nenhuma", EnumDescription.GetDescription(Rights.None));
+            Assert.Equal(Rights.Read, EnumDescription.GetByDescription<Rights>("Leitura"));
+        }
+
         // Issue 6 items 1 and 2.
         [Fact]
         public void U8_FlagsDescriptionsAndZeroWhenNotFound()

@@ -54,6 +54,27 @@ namespace Nordator.Utilities.Tests
             }
         }
 
+        // Issue 13 item 3: steps stop at the ends, as the Value setter does.
+        [Fact]
+        public void U56_StepsStopAtTheEnds()
+        {
+            using (var bar = new ColorProgressBar { Step = 10 })
+            {
+                bar.Value = 95;
+                bar.PerformStep();
+                Assert.Equal(100, bar.Value);
+                bar.Value = 5;
+                bar.PerformStepBack();
+                Assert.Equal(0, bar.Value);
+                bar.Value = 95;
+                bar.Increment(20);
+                Assert.Equal(100, bar.Value);
+                bar.Value = 5;
+                bar.Decrement(20);
+                Assert.Equal(0, bar.Value);
+            }
+        }
+
         [Fact]
         public void U56_FillCountsFromMinimum()
         {

@@ -102,5 +102,20 @@ namespace Nordator.Utilities.Tests
             Assert.False(sc.Contains("Name"));
             Assert.Equal(new object[] { 1, 2 }, sc.Get("Qty").ToArray());
         }
+
+        // Issue 13 item 1: a string's default is null, so NULL text must still count as different.
+        [Fact]
+        public void U4_DifferentOrNullOnTextSelectsTheNullRows()
+        {
+            var t = new DataTable();
+            t.Columns.Add("Categoria", typeof(string));
+            t.Rows.Add("Analgésico");
+            t.Rows.Add(DBNull.Value);
+            t.Rows.Add("Antibiótico");
+            var sc = new SearchCondition();
+            sc.Add(eSearchFieldType.String, "Categoria", eSearchByOperator.DifferentOrNULL, "Analgésico");
+            Assert.Equal(new object[] { DBNull.Value, "Antibiótico" },
+                t.Select(sc.Build(new CommandBuilder(eComponentDataProvider.ADO_NET), false)).Select(r => r[0]).ToArray());
+        }
     }
 }

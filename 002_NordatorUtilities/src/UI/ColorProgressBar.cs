@@ -356,11 +356,10 @@ namespace Nordator.Utilities.UI
 		public void PerformStep()
 		{
 			// Works on the field directly, so unlike the Value setter it neither rebuilds the
-			// tooltip nor re-picks the threshold colour; once Value reaches Maximum it is set to
-			// Maximum.
+			// tooltip nor re-picks the threshold colour; a step past Maximum stops at Maximum.
 			if (_Value < _Maximum)
 			{
-				_Value += _Step;
+				_Value = Math.Min(_Value + _Step, _Maximum);
 			}
 			else
 			{
@@ -377,7 +376,7 @@ namespace Nordator.Utilities.UI
 			// Same pattern as PerformStep, downward toward Minimum.
 			if (_Value > _Minimum)
 			{
-				_Value -= _Step;
+				_Value = Math.Max(_Value - _Step, _Minimum);
 			}
 			else
 			{
@@ -395,7 +394,7 @@ namespace Nordator.Utilities.UI
 			// Same pattern as PerformStep, using the given amount instead of Step.
 			if (_Value < _Maximum)
 			{
-				_Value += value;
+				_Value = Math.Min(_Value + value, _Maximum);
 			}
 			else
 			{
@@ -412,7 +411,7 @@ namespace Nordator.Utilities.UI
 		{
 			if (_Value > _Minimum)
 			{
-				_Value -= value;
+				_Value = Math.Max(_Value - value, _Minimum);
 			}
 			else
 			{

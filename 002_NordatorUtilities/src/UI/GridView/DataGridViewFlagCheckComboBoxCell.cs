@@ -13,6 +13,8 @@ namespace Nordator.Utilities.UI.GridView
     {
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
+            // The column goes to the editor first, so that the values set by the base show as ValuesSum.
+            ((DataGridViewFlagCheckComboBoxEditingControl)this.DataGridView.EditingControl).OwningColumn = this.OwningColumn as DataGridViewFlagCheckComboBoxColumn;
             base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
         }
 
