@@ -86,22 +86,22 @@ namespace Nordator.Utilities.Tests
         }
 
         [Fact]
-        public void U51_GrabsRunTheWindowsCallsUpToTheEmptyDeviceContext()
+        public void U51_GrabsAreTheSizeOfTheDesktopAndOfTheWindow()
         {
-            // The stand-in gives an empty window rectangle and device context, from which GDI+
-            // cannot make a Graphics: no pixels can be grabbed here.
-            using (var form = new Form())
+            using (var form = new Form { Size = new Size(300, 200) })
             {
                 form.Show();
-                Assert.Throws<OutOfMemoryException>(() => PrintScreen.GrabDesktop());
-                Assert.Throws<OutOfMemoryException>(() => PrintScreen.GrabActiveWindow(true));
-                Assert.Throws<OutOfMemoryException>(() => PrintScreen.GrabWindow(form.Handle, false));
+                Application.DoEvents();
+                using (Bitmap desktop = PrintScreen.GrabDesktop())
+                    Assert.Equal(Screen.PrimaryScreen.Bounds.Size, desktop.Size);
+                using (Bitmap window = PrintScreen.GrabWindow(form.Handle, false))
+                    Assert.Equal(form.Size, window.Size);
                 form.Close();
             }
         }
 
         [Fact]
-        public void U52_WebCamWithoutADeviceStaysStopped()
+        public void U52_WebCamStartsAndStops()
         {
             using (var form = new Form())
             using (var cam = new WebCam { ContainerControl = form, TimeToCapture = 50 })
@@ -114,8 +114,9 @@ namespace Nordator.Utilities.Tests
 
                 cam.Start();
                 Application.DoEvents();
-                Assert.Equal(new[] { WebCam.WebCamStatus.Starting, WebCam.WebCamStatus.Stopped }, states.ToArray());
-                Assert.Equal(0, frames);
+                Assert.Equal(new[] { WebCam.WebCamStatus.Starting, WebCam.WebCamStatus.Started }, states.ToArray());
+                cam.Stop();
+                Assert.Equal(WebCam.WebCamStatus.Stopped, states.Last());
                 Assert.True(form.Enabled);
                 form.Close();
             }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Microsoft.Win32;
 using Nordator.Utilities;
 using Xunit;
 
@@ -41,11 +42,20 @@ namespace Nordator.Utilities.Tests
         }
 
         [Fact]
-        public void U43_RegistryViewsGiveNullWhenTheKeyDoesNotOpen()
+        public void U43_RegistryViewsReadAValueWrittenThroughTheRegistry()
         {
-            // The Windows API stand-in has no registry, so every open fails as for a missing key.
-            Assert.Null(RegistryKeyEx.RegistryWOW6432.GetRegKey64(RegistryKeyEx.RegHive.HKEY_LOCAL_MACHINE, @"SOFTWARE\Nordator", "Path"));
-            Assert.Null(RegistryKeyEx.RegistryWOW6432.GetRegKey32(RegistryKeyEx.RegHive.HKEY_CURRENT_USER, @"Software\Nordator", "Path"));
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Nordator\U43"))
+                key.SetValue("Path", @"C:\Programas\Nordator <1> & 'b'");
+            try
+            {
+                Assert.Equal(@"C:\Programas\Nordator <1> & 'b'", RegistryKeyEx.RegistryWOW6432.GetRegKey64(RegistryKeyEx.RegHive.HKEY_CURRENT_USER, @"Software\Nordator\U43", "Path"));
+                Assert.Equal(@"C:\Programas\Nordator <1> & 'b'", RegistryKeyEx.RegistryWOW6432.GetRegKey32(RegistryKeyEx.RegHive.HKEY_CURRENT_USER, @"SOFTWARE\Nordator\U43", "path"));
+                Assert.Null(RegistryKeyEx.RegistryWOW6432.GetRegKey64(RegistryKeyEx.RegHive.HKEY_LOCAL_MACHINE, @"SOFTWARE\Nordator\Missing", "Path"));
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\Nordator\U43");
+            }
         }
     }
 }
