@@ -320,18 +320,6 @@ void *GetForegroundWindow(void)
     return (void *)(uintptr_t)(focus > 1 ? focus : pXDefaultRootWindow(dpy));
 }
 
-int GetClientRect(void *hWnd, RECT *rect)
-{
-    int x, y;
-    unsigned int w, h;
-    memset(rect, 0, sizeof *rect);
-    if (!geometry(hWnd, &x, &y, &w, &h))
-        return 0;
-    rect->right = w;
-    rect->bottom = h;
-    return 1;
-}
-
 int GetWindowRect(void *hWnd, RECT *rect)
 {
     int x, y;
@@ -344,6 +332,16 @@ int GetWindowRect(void *hWnd, RECT *rect)
     rect->right = x + w;
     rect->bottom = y + h;
     return 1;
+}
+
+/* The window rectangle moved to 0,0. */
+int GetClientRect(void *hWnd, RECT *rect)
+{
+    int ok = GetWindowRect(hWnd, rect);
+    rect->right -= rect->left;
+    rect->bottom -= rect->top;
+    rect->left = rect->top = 0;
+    return ok;
 }
 
 int InvalidateRect(void *hWnd, RECT *rect, int bErase) { return 1; }
