@@ -281,7 +281,7 @@ namespace Nordator.CustomerService.Client
             {
                 MemoryStream converter = new MemoryStream();
                 bmp.Save(converter, System.Drawing.Imaging.ImageFormat.Jpeg);
-                byte[] buffer = converter.GetBuffer();
+                byte[] buffer = converter.ToArray();
                 // On success the bitmap passed in is disposed here, so it belongs to this method
                 // once passed. If the save fails, it is left undisposed.
                 bmp.Dispose();
