@@ -208,20 +208,10 @@ namespace Nordator.Utilities
         /// <summary>
         /// Look for the current threadid
         /// </summary>
-        /// <returns>The thread ID or 0</returns>
+        /// <returns>The thread ID</returns>
         static int GetCurrentThreadID()
         {
-            using (Process currentProcess = Process.GetCurrentProcess())
-            {
-                foreach (ProcessThread currentThread in currentProcess.Threads)
-                {
-                    if (currentThread.ThreadState == System.Diagnostics.ThreadState.Running)
-                    {
-                        return currentThread.Id;
-                    }
-                }
-                return 0;
-            }
+            return AppDomain.GetCurrentThreadId();
         }
 
         #endregion

@@ -43,9 +43,9 @@ namespace Nordator.Utilities
                 case 0x200: // WM_MOUSEMOVE
                     // WM_MOUSEMOVE can repeat without any real movement, so an event fires only
                     // when the packed position differs from the last one.
-                    if (lastMousePos != m.LParam.ToInt32())
+                    if (lastMousePos != (int)m.LParam.ToInt64())
                     {
-                        lastMousePos = m.LParam.ToInt32();
+                        lastMousePos = (int)m.LParam.ToInt64();
                         OnMouseActivity();
                     }
                     break;

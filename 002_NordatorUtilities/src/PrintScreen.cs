@@ -55,6 +55,8 @@ namespace Nordator.Utilities
             // Graphics locked until ReleaseHdc is called.
             graphicsWindow.ReleaseHdc(hdcSrcCopy);
             graphics.ReleaseHdc(hdcDstBitaMap);
+            graphics.Dispose();
+            graphicsWindow.Dispose();
 
             Win32.ReleaseDC(hWnd, hdcSrc);
 

@@ -370,9 +370,12 @@ namespace Nordator.Utilities
                 // uso prog.Value-- y prog.Value++ ya que el progressbar no mueve progreso si el nuevo valor es menor al anterior
                 this.arrProgress[(int)pgb].Increment(val);
                 // Increment has already clamped the value to the bar's range; the step down and
-                // back up that follows redraws the bar at that value.
-                this.arrProgress[(int)pgb].Value--;
-                this.arrProgress[(int)pgb].Value++;
+                // back up that follows redraws the bar at that value, unless it sits at Minimum.
+                if (this.arrProgress[(int)pgb].Value > this.arrProgress[(int)pgb].Minimum)
+                {
+                    this.arrProgress[(int)pgb].Value--;
+                    this.arrProgress[(int)pgb].Value++;
+                }
             }
         }
 

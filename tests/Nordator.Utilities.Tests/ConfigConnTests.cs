@@ -80,5 +80,38 @@ namespace Nordator.Utilities.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void U49_ApplyAllShowsForTheMainComponentAlone()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "nordator-u49-" + Guid.NewGuid().ToString("N") + ".dat");
+            try
+            {
+                ApplicationStorage.SettingsFilePath = file;
+                var comp = new ComponentConfiguration("Stock", "Stock module") { UseMainConfiguration = false };
+                ApplicationStorage.Current.Save();
+
+                using (var frm = new frmConfigConn("Main"))
+                {
+                    frm.AddComponentConfig(comp);
+                    frm.Show();
+                    var tree = (TreeView)frm.Controls.Find("treeComponents", true)[0];
+                    var applyAll = frm.Controls.Find("cmdApplyAll", true)[0];
+                    // The main node and its child both keep the Default provider.
+                    tree.SelectedNode = tree.Nodes[0];
+                    tree.SelectedNode = tree.Nodes[1];
+                    tree.SelectedNode = tree.Nodes[0];
+                    Assert.True(applyAll.Visible);
+                    tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                    Assert.False(applyAll.Visible);
+                    frm.Close();
+                }
+            }
+            finally
+            {
+                ApplicationStorage.SettingsFilePath = null;
+                File.Delete(file);
+            }
+        }
     }
 }

@@ -42,7 +42,7 @@ namespace Nordator.Utilities.Tests
         [Fact]
         public void U46_DialogWithoutTimeoutAfterATimedOutOneIsNoTimeout()
         {
-            // A timed box cannot be armed under Mono (Process.Threads lists null threads), so the
+            // A timed box never times out on the stand-in (it installs no hooks or timers), so the
             // test sets the flag that the helper's timer sets when the time is up.
             typeof(MessageBoxEx).Assembly.GetType("Nordator.Utilities.DialogTimeoutHelper")
                 .GetField("bTimeout", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
@@ -101,6 +101,30 @@ namespace Nordator.Utilities.Tests
             dummy.HideProgress(WaitProgress.Child);
             dummy.Close();
             Assert.Null(dummy.InfoText);
+        }
+
+        [Fact]
+        public void U48_IncreaseByNothingAtTheStartLeavesTheBarThere()
+        {
+            using (var wait = new WaitForm())
+            {
+                IWaitDisplay display = wait;
+                display.Show();
+                display.ResetProgress(WaitProgress.Main, 10);
+                wait.IncreaseProgress(0);
+                Assert.Equal(0, wait.Main.Value);
+                display.SetProgress(3);
+                wait.IncreaseProgress(-5);
+                Assert.Equal(0, wait.Main.Value);
+                display.Close();
+            }
+        }
+
+        [Fact]
+        public void U46_TimedBoxAnsweredInTimeGivesTheAnswer()
+        {
+            using (CloseModalWith(DialogResult.Yes))
+                Assert.Equal(DialogResultEx.Yes, MessageBoxEx.Show("Save changes?", "U46", MessageBoxButtons.YesNo, 30));
         }
 
         [Fact]

@@ -153,7 +153,8 @@ namespace Nordator.Utilities.Configuration
         /// <summary>
         /// Assigning each control fires its change handler, which writes the trimmed value back
         /// into curComponent; setting SelectedIndex also runs cmbProvider_SelectedIndexChanged,
-        /// which lays out the panels, but only when the index actually changes.
+        /// which lays out the panels, but only when the index actually changes, so the handler is
+        /// called directly when the new configuration keeps the index.
         /// </summary>
         private void LoadComponentConfig(ComponentConfiguration compConfig)
         {
@@ -163,7 +164,10 @@ namespace Nordator.Utilities.Configuration
             this.curComponent = compConfig;
             this.lblComponentName.Text = compConfig.Description;
 
-            this.cmbProvider.SelectedIndex = ListItem.FindItem(this.cmbProvider, (int)this.curComponent.DataProvider);
+            int providerIndex = ListItem.FindItem(this.cmbProvider, (int)this.curComponent.DataProvider);
+            if (providerIndex >= 0 && providerIndex == this.cmbProvider.SelectedIndex)
+                this.cmbProvider_SelectedIndexChanged(this.cmbProvider, EventArgs.Empty);
+            this.cmbProvider.SelectedIndex = providerIndex;
             this.chkUseMainComponent.Visible = this.curComponent.Name != "Geral";
             // For "Geral" this forces the box off, and its handler then stores
             // UseMainConfiguration = false on the main configuration.

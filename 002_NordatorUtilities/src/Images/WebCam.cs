@@ -202,8 +202,10 @@ namespace Nordator.Utilities.Images
 				// Get the image off the clipboard
 				Image img = (Bitmap)Clipboard.GetDataObject().GetData(DataFormats.Bitmap);
 				if (img != null) {
-					// Create a thumbnail of the image and fire the event
+					// Create a thumbnail of the image, release the full frame and fire the event
+					Image frame = img;
 					img = img.GetThumbnailImage(CaptureSize.Width, CaptureSize.Height, null, IntPtr.Zero);
+					frame.Dispose();
 					if (FrameNumber == ulong.MaxValue) {
 						FrameNumber = 0;
 					}
