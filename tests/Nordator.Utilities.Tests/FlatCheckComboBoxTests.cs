@@ -37,5 +37,26 @@ namespace Nordator.Utilities.Tests
                 form.Close();
             }
         }
+
+        [Fact]
+        public void U64_UnboundListBuildsConditionsOnItemValues()
+        {
+            using (var form = new Form())
+            {
+                var combo = new FlatCheckComboBox();
+                combo.Items.AddRange(new object[] { new ListItem(1, "Red"), new ListItem(2, "Green"), new ListItem(4, "Blue"), new ListItem(8, "Black") });
+                form.Controls.Add(combo);
+                form.Show();
+
+                combo.SetCheckedValues(new[] { 1, 4, 8 }, true);
+                Assert.Equal(" WHERE  (Color <> 2) ", combo.GetSearchCondition("Color", false).Build());
+
+                combo.SetCheckedValues(new[] { 8 }, false);
+                SearchCondition binary = combo.GetSearchConditionBinary(eSearchFieldType.Numeric, "Color", false);
+                Assert.Equal(new object[] { 1, 4 }, binary.Cast<SearchConditionItem>().Select(i => i.Value));
+                Assert.Equal(-1, combo.SelectedIndex);
+                form.Close();
+            }
+        }
     }
 }

@@ -169,5 +169,27 @@ namespace Nordator.Utilities.Tests
                 f.Close();
             }
         }
+
+        [Fact]
+        public void U67_CompletedSuggestionRaisesTextChanged()
+        {
+            using (var f = new Form())
+            {
+                var t = new KeySuggest();
+                f.Controls.Add(t);
+                f.Show();
+                t.AutoSuggestContainedText = true;
+                t.AutoSuggestSource = new[] { "Lisboa", "Porto" };
+                string changed = null;
+                t.TextChanged += (s, e) => changed = t.Text;
+                t.Focus();
+
+                t.Key(Keys.A);
+                t.Text = "bo";
+                t.Key(Keys.Return);
+                Assert.Equal("Lisboa", changed);
+                f.Close();
+            }
+        }
     }
 }

@@ -134,6 +134,7 @@ namespace Nordator.Utilities.UI
                             int itV = Convert.ToInt32(cmbbox.CheckedItems[i]);
                             fl = fl | itV;
                         }
+                        cmbbox.Dispose();
                         value = Enum.ToObject(type, fl);
                     }
                     else //--- not a flag...use ListBox control
@@ -163,6 +164,7 @@ namespace Nordator.Utilities.UI
                         // keeps the old value.
                         if (lstbox.SelectedItem != null)
                             value = Enum.Parse(type, Convert.ToString(lstbox.SelectedItem));
+                        lstbox.Dispose();
                     }
                 }
             }

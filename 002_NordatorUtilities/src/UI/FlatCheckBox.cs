@@ -43,7 +43,7 @@ namespace Nordator.Utilities.UI
 				else
 				{
 					boxRect = new Rectangle(new Point(Padding.Left, Padding.Top), new Size(boxHeight, boxHeight));
-					textRect = new RectangleF(boxHeight, Padding.Top, Width - boxHeight - Padding.Left - Padding.Right, boxHeight);
+					textRect = new RectangleF(Padding.Left + boxHeight, Padding.Top, Width - boxHeight - Padding.Left - Padding.Right, boxHeight);
 				}
 				ControlPaint.DrawCheckBox(e.Graphics, boxRect, (FlatStyle == FlatStyle.Flat ? ButtonState.Flat : ButtonState.Normal) | (Checked ? ButtonState.Checked : ButtonState.Normal));
 

@@ -274,7 +274,7 @@ namespace Nordator.Utilities.UI
 
         /// <summary>
         /// Reads and writes the summary label, not the native combo box text; SetCheckedItems reads
-        /// base.Text instead.
+        /// each item's display text instead.
         /// </summary>
         public string Text
         {
@@ -613,7 +613,7 @@ namespace Nordator.Utilities.UI
         }
 
         /// <summary>
-        /// Matches items by the base control's text at each cursor position, compared with vals
+        /// Matches items by the item's display text at each cursor position, compared with vals
         /// ignoring case; items for which IsEmpty is true are never matched. The cursor and onCode
         /// are restored in finally and the summary refreshes once.
         /// </summary>
@@ -626,7 +626,7 @@ namespace Nordator.Utilities.UI
                 for (int i = 0; i < Items.Count; i++)
                 {
                     this.SelectedIndex = i;
-                    string valor = base.Text;
+                    string valor = this.GetItemText(this.SelectedItem);
                     if (!valor.IsEmpty() && vals.Any(s => String.Compare(s, valor, StringComparison.OrdinalIgnoreCase) == 0))
                         SetChecked(i, check);
                 }
@@ -1041,7 +1041,7 @@ namespace Nordator.Utilities.UI
                 }
                 else if (lstChecked.Count == (Items.Count - 1))
                 {
-                    sci = new SearchConditionItem(fieldType, fieldName, eSearchByOperator.Different, this.GetFirstCheckedValue(false));
+                    sci = new SearchConditionItem(fieldType, fieldName, eSearchByOperator.Different, this.GetCheckedValues(false)[0]);
                 }
                 else
                 {
@@ -1062,8 +1062,8 @@ namespace Nordator.Utilities.UI
         /// <summary>
         /// Makes the same choice of case as GetSearchCondition, but with the And and NotAnd
         /// operators. In the general case each checked item's value becomes an And item joined by
-        /// OR, or each unchecked item's value a NotAnd item joined by AND. Values are read at each
-        /// cursor position and cast to int. An empty condition is returned as null.
+        /// OR, or each unchecked item's value a NotAnd item joined by AND. Values are read by
+        /// GetCheckedValues for every item and cast to int. An empty condition is returned as null.
         /// </summary>
         public SearchCondition GetSearchConditionBinary(eSearchFieldType fieldType, string fieldName, bool alsoAddIfNoneOrAll)
         {
@@ -1078,19 +1078,19 @@ namespace Nordator.Utilities.UI
                 }
                 else if (lstChecked.Count == (Items.Count - 1))
                 {
-                    sci.Add(fieldType, fieldName, eSearchByOperator.NotAnd, GetFirstCheckedValue(false));
+                    sci.Add(fieldType, fieldName, eSearchByOperator.NotAnd, GetCheckedValues(false)[0]);
                 }
                 else
                 {
                     bool checkedItems = alsoAddIfNoneOrAll || lstChecked.Count <= Items.Count / 2;
+                    ArrayList values = this.GetCheckedValues(null);
 
                     for (int i = 0; i < Items.Count; i++)
                     {
-                        this.SelectedIndex = i;
                         if (checkedItems && GetChecked(i))
-                            sci.Add(new SearchConditionItem(fieldType, fieldName, eSearchByOperator.And, (int)SelectedValue, eSearchByConditionJoiner.OR));
+                            sci.Add(new SearchConditionItem(fieldType, fieldName, eSearchByOperator.And, (int)values[i], eSearchByConditionJoiner.OR));
                         else if (!checkedItems && !GetChecked(i))
-                            sci.Add(new SearchConditionItem(fieldType, fieldName, eSearchByOperator.NotAnd, (int)SelectedValue, eSearchByConditionJoiner.AND));
+                            sci.Add(new SearchConditionItem(fieldType, fieldName, eSearchByOperator.NotAnd, (int)values[i], eSearchByConditionJoiner.AND));
                     }
 
                 }
@@ -1255,7 +1255,7 @@ namespace Nordator.Utilities.UI
             {
                 case WM_MOUSEMOVE:
                     {
-                        Point p = new Point(m.LParam.ToInt32());
+                        Point p = new Point((int)m.LParam.ToInt64());
                         if (!PointInsideWnd(p))
                         {
                             m.Result = IntPtr.Zero;
@@ -1274,11 +1274,11 @@ namespace Nordator.Utilities.UI
                     m.Result = IntPtr.Zero;
                     return;
                 case WM_RBUTTONDOWN:
-                    ExchangeAllItems(new Point(m.LParam.ToInt32()));
+                    ExchangeAllItems(new Point((int)m.LParam.ToInt64()));
                     m.Result = IntPtr.Zero;
                     break;
                 case WM_LBUTTONDOWN:
-                    if (ItemClick(new Point(m.LParam.ToInt32())))
+                    if (ItemClick(new Point((int)m.LParam.ToInt64())))
                     {
                         m.Result = IntPtr.Zero;
                         return;

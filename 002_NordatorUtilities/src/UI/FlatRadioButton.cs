@@ -67,9 +67,9 @@ namespace Nordator.Utilities.UI
 
             // The box is square with side Height minus top and bottom padding: Height 24 with
             // padding 2 and 2 gives a 20x20 box at (Padding.Left, 2), and the text area starts at
-            // x 20.
+            // x Padding.Left + 20.
             var rect = new Rectangle(new Point(Padding.Left, Padding.Top), new Size(iBoxSize, iBoxSize));
-            var r = new RectangleF(iBoxSize, Padding.Top, Width - iBoxSize - Padding.Left - Padding.Right, iBoxSize);
+            var r = new RectangleF(Padding.Left + iBoxSize, Padding.Top, Width - iBoxSize - Padding.Left - Padding.Right, iBoxSize);
             // ContentAlignment values are distinct bits, so a non-zero AND with the three
             // right-hand values puts the box at the right edge and starts the text at
             // Padding.Left.

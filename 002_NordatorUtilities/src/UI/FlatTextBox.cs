@@ -193,6 +193,7 @@ namespace Nordator.Utilities.UI
                 {
                     bool valPoint = false;
                     char decimalChar = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
+                    int selStart = SelectionStart;
 
                     if (_valType == eValidationType.Numeric || _valType == eValidationType.Percent)
                     {
@@ -202,6 +203,7 @@ namespace Nordator.Utilities.UI
                         //To support a possible copy paste
                         this.Text = this.Text.Replace(',', decimalChar)
                                         .Replace('.', decimalChar);
+                        Select(selStart, 0);
                     }
 
                     string newText = string.Empty;
@@ -230,7 +232,6 @@ namespace Nordator.Utilities.UI
                     {
                         // The caret is saved before reassignment and clamped to the filtered
                         // length, so position 5 in text cut to 3 characters becomes 3.
-                        int selStart = SelectionStart;
                         Text = newText;
                         if (selStart > Text.Length)
                             selStart = Text.Length;

@@ -22,8 +22,8 @@ namespace Nordator.Utilities.UI
     public class FlatTextBoxSuggest : FlatTextBox
     {
         /// <summary>
-        /// Set only while SeleccionarTexto writes Text, so OnTextChanged returns at once and runs
-        /// neither the search nor base.OnTextChanged.
+        /// Set only while SeleccionarTexto writes Text, so OnTextChanged skips the search and runs
+        /// only base.OnTextChanged.
         /// </summary>
         private bool onCode = false;
         private bool bAutoSuggest = false;
@@ -306,12 +306,9 @@ namespace Nordator.Utilities.UI
         /// </summary>
         protected override void OnTextChanged(EventArgs e)
         {
-            // Programmatic writes from SeleccionarTexto stop here, before the search and before
-            // the TextChanged event.
-            if (onCode)
-                return;
-
-            if (AutoSuggestContainedText && refreshSearch)
+            // Programmatic writes from SeleccionarTexto skip the search but still raise the
+            // TextChanged event.
+            if (!onCode && AutoSuggestContainedText && refreshSearch)
             {
                 string sText = Text.ToUpper();
                 if (AutoSuggestAccentInsensitive)
