@@ -118,6 +118,8 @@ namespace Nordator.Utilities
                         string directory = Path.GetDirectoryName(completeFileName);
 
                         if (!Directory.Exists(directory)) Directory.CreateDirectory(directory);
+                        // A folder entry (its name ends in a separator) only needs its folder.
+                        if (file.Name.Length == 0) continue;
 
                         res.Add(file.FullName);
                         file.ExtractToFile(completeFileName, true);
@@ -135,12 +137,12 @@ namespace Nordator.Utilities
             using (ZipArchive archive = System.IO.Compression.ZipFile.OpenRead(zipFileName))
             {
                 // Matches on the entry's file-name part, ignoring folders and case. When nothing
-                // matches, the first entry is extracted under targetFile's name instead. An empty
-                // archive does nothing.
+                // matches, the first file entry is extracted under targetFile's name instead. An
+                // archive without file entries does nothing.
                 ZipArchiveEntry entry = archive.Entries.FirstOrDefault(e => string.Equals(e.Name, Path.GetFileName(targetFile), System.StringComparison.OrdinalIgnoreCase));
 
                 if (entry == null && archive.Entries.Count > 0)
-                    entry = archive.Entries.First();
+                    entry = archive.Entries.FirstOrDefault(e => e.Name.Length > 0);
 
                 if (entry != null)
                 {

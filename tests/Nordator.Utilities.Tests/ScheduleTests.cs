@@ -113,5 +113,21 @@ namespace Nordator.Utilities.Tests
             Assert.NotSame(cached, schedule[day.AddHours(10)]);
             Assert.Equal("19:00-20:00 21:00-00:00", Hours(schedule[day.AddHours(10)].ScheduleWithoutIndisp));
         }
+
+        [Fact]
+        public void U30_TouchingSlotsJoinAndWeekEndsAtSundayMidnight()
+        {
+            DateTime monday = new DateTime(2024, 1, 8);
+            var schedule = new Schedule(new IScheduleItem[]
+            {
+                new Slot { Available = true, StartDate = monday.AddHours(9), EndDate = monday.AddHours(10) },
+                new Slot { Available = true, StartDate = monday.AddHours(10), EndDate = monday.AddHours(11) },
+                new Slot { Available = true, StartDate = monday.AddHours(11), EndDate = monday.AddHours(12) },
+                new Slot { Available = true, StartDate = monday.AddDays(7).AddHours(9), EndDate = monday.AddDays(7).AddHours(10) },
+            }, d => new List<IScheduleTask>());
+            Assert.Equal("09:00-12:00", Hours(schedule[monday].MergedScheduleWithoutIndisp));
+
+            Assert.Equal(3, schedule.GetWeek(monday).ScheduleItems.Count);
+        }
     }
 }

@@ -3,6 +3,8 @@ using System.CodeDom.Compiler;
 using System.Collections;
 using System.IO;
 using System.IO.IsolatedStorage;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using Microsoft.CSharp;
 using Nordator.Utilities.Configuration;
 using Xunit;
@@ -45,6 +47,16 @@ namespace Nordator.Utilities.Tests
             ApplicationStorage.Current.ReLoad();
             Assert.Equal("db01", ApplicationStorage.Current["Server"]);
             Assert.Equal(1, ApplicationStorage.Current["Unsaved"]);
+        }
+
+        [Fact]
+        public void U28_SettingsFileNamingOtherTypesIsNotRead()
+        {
+            // The settings file holds text, flags and this library's enums; a file that names
+            // any other type is refused.
+            using (var fs = File.Create(file))
+                new BinaryFormatter().Serialize(fs, new Hashtable { { "Server", new Version(1, 0) } });
+            Assert.Throws<SerializationException>(() => ApplicationStorage.Current);
         }
 
         private const string ProbeSource = @"

@@ -241,5 +241,26 @@ namespace Nordator.Utilities.Tests
             using (var wu = NewUpdater())
                 Assert.Throws<ApplicationException>(() => wu.Update());
         }
+
+        [Fact]
+        public void U35_FileLeftInANestedFolderKeepsItsParents()
+        {
+            // The parent folders hold no files of their own, and the one file cannot be replaced.
+            Directory.CreateDirectory(Path.Combine(Staged, "a", "b"));
+            Directory.CreateDirectory(Path.Combine(AppFolder, "a", "b"));
+            File.WriteAllText(Path.Combine(Staged, "a", "b", "data.txt"), "new");
+            File.WriteAllText(Path.Combine(AppFolder, "a", "b", "data.txt"), "old");
+            using (var wu = NewUpdater())
+            using (new FileStream(Path.Combine(AppFolder, "a", "b", "data.txt"), FileMode.Open, FileAccess.Read, FileShare.None))
+                Assert.False(wu.Update(true));
+            Assert.True(File.Exists(Path.Combine(Staged, "a", "b", "data.txt")));
+
+            using (var wu = NewUpdater())
+            {
+                Assert.True(wu.Update(true));
+                Assert.False(wu.HasUpdates);
+            }
+            Assert.Equal("new", File.ReadAllText(Path.Combine(AppFolder, "a", "b", "data.txt")));
+        }
     }
 }

@@ -52,6 +52,24 @@ namespace Nordator.Utilities.Tests
         }
 
         [Fact]
+        public void U7_UnzipArchiveWithFolderEntries()
+        {
+            using (var za = System.IO.Compression.ZipFile.Open(P("dirs.zip"), ZipArchiveMode.Create))
+            {
+                za.CreateEntry("docs/");
+                za.CreateEntry("docs/empty/");
+                using (var w = new StreamWriter(za.CreateEntry("docs/a.txt").Open())) w.Write("alpha");
+            }
+            Assert.Equal(new[] { "docs/a.txt" }, SolsariaZip.UnzipToFolder(P("dirs.zip"), P("dirs")));
+            Assert.Equal("alpha", File.ReadAllText(P("dirs", "docs", "a.txt")));
+            Assert.True(Directory.Exists(P("dirs", "docs", "empty")));
+
+            Directory.CreateDirectory(P("out"));
+            SolsariaZip.UnzipSingleFile(P("dirs.zip"), P("out", "x.txt"));
+            Assert.Equal("alpha", File.ReadAllText(P("out", "x.txt")));
+        }
+
+        [Fact]
         public void U7_UnzipRefusesEntryEscapingTheFolderAndMissingFiles()
         {
             using (var za = System.IO.Compression.ZipFile.Open(P("evil.zip"), ZipArchiveMode.Create))

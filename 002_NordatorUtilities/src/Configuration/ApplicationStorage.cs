@@ -122,11 +122,18 @@ namespace Nordator.Utilities.Configuration {
     /// <summary>
     /// Este deserializador redireciona os tipos para o assembly em execução,
     /// permitindo carregar DATs gerados antes da fusão dos assemblies.
+    /// Any other type is refused, save the comparer interfaces that Hashtable declares for its
+    /// fields, so the formatter never falls back to loading a type the file names.
     /// </summary>
     internal sealed class PreMergeToMergedDeserializationBinder : SerializationBinder {
         public override Type BindToType(string assemblyName, string typeName) {
             var exeAssembly = System.Reflection.Assembly.GetExecutingAssembly().FullName;
-            return Type.GetType(String.Format("{0}, {1}", typeName, exeAssembly));
+            Type type = Type.GetType(String.Format("{0}, {1}", typeName, exeAssembly));
+            if (type == null && (typeName == typeof(IComparer).FullName || typeName == typeof(IHashCodeProvider).FullName))
+                type = Type.GetType(typeName);
+            if (type == null)
+                throw new SerializationException("Type not allowed in the settings file: " + typeName);
+            return type;
         }
     }
 }

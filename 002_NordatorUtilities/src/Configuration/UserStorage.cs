@@ -61,21 +61,23 @@ namespace Nordator.Utilities.Configuration
 		
 		private void LoadData()
 		{
-			IsolatedStorageFile fle = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null);
-			// With no saved file the table is left as it is: empty on construction, unchanged on
-			// ReLoad.
-			if(fle.GetFileNames(settingsFileName).Length == 0)
-				return;
-
-			using(Stream strm = new IsolatedStorageFileStream(settingsFileName, FileMode.OpenOrCreate, fle))
+			using(IsolatedStorageFile fle = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null))
 			{
-				IFormatter frmts = new BinaryFormatter();
-				Hashtable deserialized = (Hashtable)frmts.Deserialize(strm);
-				IDictionaryEnumerator ide = deserialized.GetEnumerator();
-				// Entries from the file overwrite matching keys, but keys absent from the file are
-				// kept, so ReLoad merges rather than replaces.
-				while(ide.MoveNext())
-					this[ide.Key] = ide.Value;
+				// With no saved file the table is left as it is: empty on construction, unchanged on
+				// ReLoad.
+				if(fle.GetFileNames(settingsFileName).Length == 0)
+					return;
+
+				using(Stream strm = new IsolatedStorageFileStream(settingsFileName, FileMode.OpenOrCreate, fle))
+				{
+					IFormatter frmts = new BinaryFormatter();
+					Hashtable deserialized = (Hashtable)frmts.Deserialize(strm);
+					IDictionaryEnumerator ide = deserialized.GetEnumerator();
+					// Entries from the file overwrite matching keys, but keys absent from the file are
+					// kept, so ReLoad merges rather than replaces.
+					while(ide.MoveNext())
+						this[ide.Key] = ide.Value;
+				}
 			}
 		}
 
@@ -86,7 +88,7 @@ namespace Nordator.Utilities.Configuration
 		
 		public void Save()
 		{
-			IsolatedStorageFile fle = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null);
+			using(IsolatedStorageFile fle = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null))
 			// FileMode.Create truncates any earlier file, so afterwards the file holds exactly the
 			// current entries.
 			using(Stream strm = new IsolatedStorageFileStream(settingsFileName, FileMode.Create, fle))

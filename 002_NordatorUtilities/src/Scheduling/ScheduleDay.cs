@@ -188,7 +188,6 @@ namespace Nordator.Utilities.Scheduling
                     horarios.RemoveAt(i);
                     horarios.RemoveAt(i - 1);
                     horarios.Insert(i - 1, comido);
-                    i--;
                 }
             }
         }

@@ -38,9 +38,9 @@ namespace Nordator.Utilities.Scheduling
         {
             get
             {
-                // Midnight eight days after Start, the upper bound ScheduleItems uses for one-off
-                // entries.
-                return _startDate.AddDays(8);
+                // Midnight seven days after Start, the end of Sunday, the upper bound ScheduleItems
+                // uses for one-off entries.
+                return _startDate.AddDays(7);
             }
         }
 

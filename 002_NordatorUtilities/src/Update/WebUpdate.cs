@@ -166,7 +166,7 @@ namespace Nordator.Utilities.Update
 
 						using (WebClient wc = new WebClient())
 						{
-							int iTimeoutCounter = int.MaxValue;
+							int iTimeoutCounter = 18000;	// steps of 100 ms: half an hour
 							bDownloadEnded = bDownloadCanceled = false;
 							wc.DownloadFileCompleted += DownloadCompleted;
 							wc.DownloadProgressChanged += DownloadProgressChanged;

@@ -118,9 +118,9 @@ namespace Nordator.Utilities.Update
 				foreach (string sFolder in Directory.GetDirectories(sUpdateFolder))
 				{
 					retValue &= Update(sFolder, ignoreVersion);
-					if ( Directory.GetFiles(sFolder).Length == 0)
+					if ( Directory.GetFileSystemEntries(sFolder).Length == 0)
 					{
-						// erase folder if all files were moved (no logging)
+						// erase folder if all files and sub folders were moved (no logging)
 						Directory.Delete(sFolder);
 					}
 				}
@@ -148,9 +148,9 @@ namespace Nordator.Utilities.Update
 			{
 				string sFolderName = Path.GetFileName(sFolder);
 				retValue &= Update(sSourceFolder, ignoreVersion, Path.Combine(sPath, sFolderName));
-				if (Directory.GetFiles(sFolder).Length == 0)
+				if (Directory.GetFileSystemEntries(sFolder).Length == 0)
 				{
-					// erase folder if all files were moved (no logging)
+					// erase folder if all files and sub folders were moved (no logging)
 					Directory.Delete(sFolder);
 				}
 			}
