@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Nordator.Utilities.UI.GridView;
 using Xunit;
@@ -50,6 +51,51 @@ namespace Nordator.Utilities.Tests
                 check.SetCheckToAll(false);
                 Assert.Equal(DBNull.Value, check.EditingControlFormattedValue);
                 form.Close();
+            }
+        }
+
+        private class NamedValue
+        {
+            public int? Value { get; set; }
+            public string Description { get; set; }
+        }
+
+        [Fact]
+        public void U70_ItemsWithNoTextAreSkippedWhenFittingAndFormatting()
+        {
+            using (var form = new Form { Width = 500, Height = 300 })
+            {
+                var grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false };
+                var combo = new DataGridViewComboBoxColumnExt { Name = "combo", DisplayMember = "Description", DropDownWidth = 10 };
+                combo.DefaultCellStyle.Font = grid.DefaultCellStyle.Font;
+                combo.Items.Add(new NamedValue { Value = 1, Description = null });
+                combo.Items.Add(new NamedValue { Value = 2, Description = "A rather long description" });
+                var multi = new DataGridViewCheckComboBoxColumn { Name = "multi" };
+                multi.DataSource = new List<NamedValue> { new NamedValue { Value = null, Description = "None" },
+                    new NamedValue { Value = 1, Description = null }, new NamedValue { Value = 2, Description = "Two" } };
+                grid.Columns.Add(combo);
+                grid.Columns.Add(multi);
+                grid.Rows.Add(null, "1;2");
+                form.Controls.Add(grid);
+
+                combo.AutoFitComboItems();
+                Assert.True(combo.DropDownWidth > 10);
+                Assert.Equal("Two", grid.Rows[0].Cells[1].FormattedValue);
+            }
+        }
+
+        private class DerivedImageButtonCell : DataGridViewImageButtonCell
+        {
+        }
+
+        [Fact]
+        public void U70_ImageButtonColumnTakesOnlyTemplatesDerivedFromItsCell()
+        {
+            using (var column = new DataGridViewImageButtonColumn())
+            {
+                column.CellTemplate = new DerivedImageButtonCell();
+                Assert.IsType<DerivedImageButtonCell>(column.CellTemplate);
+                Assert.Throws<InvalidCastException>(() => column.CellTemplate = new DataGridViewImageCell());
             }
         }
     }

@@ -115,9 +115,9 @@ namespace Nordator.Utilities.UI.GridView
                         if (column.DataSource != null)
                         {
                             // A new BindingSource is built for every id, so each id scans the
-                            // whole source. Wrapping the source this way lets tables, views and
-                            // lists all be enumerated the same way.
-                            var items = new BindingSource();
+                            // whole source, and disposed after it. Wrapping the source this way
+                            // lets tables, views and lists all be enumerated the same way.
+                            using var items = new BindingSource();
                             items.DataSource = column.DataSource;
 
                             foreach (var itemBind in items)
@@ -142,11 +142,11 @@ namespace Nordator.Utilities.UI.GridView
                                 else
                                 {
                                     PropertyInfo propertyInfo = itemType.GetProperty(valueMember);
-                                    if (propertyInfo.GetValue(itemBind, null).ToString() == id.ToString())
+                                    if (propertyInfo.GetValue(itemBind, null)?.ToString() == id.ToString())
                                     {
                                         if (valor.Length > 0) valor.Append("; ");
                                         propertyInfo = itemType.GetProperty(displayMember);
-                                        valor.Append(propertyInfo.GetValue(itemBind, null).ToString());
+                                        valor.Append(propertyInfo.GetValue(itemBind, null)?.ToString());
                                     }
                                 }
                             }

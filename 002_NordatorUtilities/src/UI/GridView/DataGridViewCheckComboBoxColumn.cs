@@ -81,7 +81,7 @@ namespace Nordator.Utilities.UI.GridView
                 // check against DataGridViewCheckComboBoxCell, or an InvalidCastException is
                 // thrown before the base template changes.
                 if (value != null
-                    && !value.GetType().IsAssignableFrom(typeof(DataGridViewCheckComboBoxCell)))
+                    && !typeof(DataGridViewCheckComboBoxCell).IsAssignableFrom(value.GetType()))
                 {
                     throw new InvalidCastException("Cell type is not based upon the DataGridViewCheckComboBoxCell.");
                 }

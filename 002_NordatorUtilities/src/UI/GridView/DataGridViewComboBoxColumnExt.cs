@@ -89,7 +89,7 @@ namespace Nordator.Utilities.UI.GridView
                         {
                             var p = lst[c].GetType().GetProperty(DisplayMember);
                             if (p != null && p.CanRead)
-                                s = p.GetValue(lst[c], null).ToString();
+                                s = p.GetValue(lst[c], null)?.ToString();
                         }
 
                         if (!string.IsNullOrEmpty(s))

@@ -28,7 +28,7 @@ namespace Nordator.Utilities.UI.GridView
             set
             {
                 // Ensure that cell template is always based upon DataGridViewFlagCheckComboBoxCell.
-                if ((value != null) && (!(value.GetType().IsAssignableFrom(typeof(DataGridViewFlagCheckComboBoxCell)))))
+                if ((value != null) && (!(typeof(DataGridViewFlagCheckComboBoxCell).IsAssignableFrom(value.GetType()))))
                     throw new System.InvalidCastException("Cell type is not based upon the DataGridViewFlagCheckComboBoxCell.");
                 base.CellTemplate = value;
             }

@@ -39,7 +39,7 @@ namespace Nordator.Utilities.UI.GridView
             {
                 // Ensure that cell template is always based upon
                 // DataGridViewFlatTextBoxCell.
-                if ((value != null) && (!value.GetType().IsAssignableFrom(typeof(DataGridViewFlatTextBoxCell))))
+                if ((value != null) && (!typeof(DataGridViewFlatTextBoxCell).IsAssignableFrom(value.GetType())))
                 {
                     throw new System.InvalidCastException("Cell type is not based upon the MaskedTextBoxCell.");
                 }

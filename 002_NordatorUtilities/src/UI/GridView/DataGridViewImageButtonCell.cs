@@ -59,8 +59,9 @@ namespace Nordator.Utilities.UI.GridView
         protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
         {
             //Check for exceptions to the normal image behavior.
-            bool isNewRow = this.RowIndex == this.DataGridView.NewRowIndex || this.RowIndex < 0;
-            // A RowIndex below zero (shared or template cells) is treated like the new row.
+            bool isNewRow = rowIndex == this.DataGridView.NewRowIndex || rowIndex < 0;
+            // The row being formatted is rowIndex, as a shared cell's own RowIndex is -1; a
+            // rowIndex below zero is treated like the new row.
             // Example: with HideImage, the placeholder row formats to null and draws nothing.
             if (isNewRow && OwningColumn.NewRowBehavior == DataGridViewImageButtonColumn.eNewRowBehavior.HideImage)
                 return null;

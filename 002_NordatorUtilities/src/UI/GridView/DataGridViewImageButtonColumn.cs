@@ -214,7 +214,7 @@ namespace Nordator.Utilities.UI.GridView
             set
             {
                 if (value != null
-                    && !value.GetType().IsAssignableFrom(typeof(DataGridViewImageButtonCell)))
+                    && !typeof(DataGridViewImageButtonCell).IsAssignableFrom(value.GetType()))
                 {
                     throw new InvalidCastException("The CellTemplate has to derive from DataGridViewImageButtonCell.");
                 }
@@ -226,7 +226,7 @@ namespace Nordator.Utilities.UI.GridView
 
         /// <summary>
         /// The pictures are copied through the property setters, which also rebuild the clone's
-        /// template with the same pictures.
+        /// template with the same pictures; the selection and new-row settings are copied too.
         /// </summary>
         public override object Clone()
         {
@@ -235,6 +235,8 @@ namespace Nordator.Utilities.UI.GridView
             c.ImageReadOnly = ImageReadOnly;
             c.ImageMouseClick = ImageMouseClick;
             c.ImageMouseOver = ImageMouseOver;
+            c.DisableSelection = DisableSelection;
+            c.NewRowBehavior = NewRowBehavior;
 
             return c;
         }

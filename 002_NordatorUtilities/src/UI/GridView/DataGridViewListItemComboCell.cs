@@ -53,8 +53,20 @@ namespace Nordator.Utilities.UI.GridView
             c.Items.AddRange(Items.ToArray());
             c.EditingControlFormattedValue = GetValue(rowIndex);
             // The handler is attached after the initial selection, so that selection does not
-            // raise SelectedItemChanged through it.
+            // raise SelectedItemChanged through it, once however often the grid initializes the
+            // same edit again; DetachEditingControl removes it.
+            c.SelectedIndexChanged -= ctrl_SelectedIndexChanged;
             c.SelectedIndexChanged += ctrl_SelectedIndexChanged;
+        }
+
+        public override void DetachEditingControl()
+        {
+            // The grid reuses its editing control for the next cell edited, so this cell's
+            // handler comes off it when the edit ends.
+            var c = DataGridView.EditingControl as DataGridViewListItemComboEditingControl;
+            if (c != null)
+                c.SelectedIndexChanged -= ctrl_SelectedIndexChanged;
+            base.DetachEditingControl();
         }
 
         public override Type EditType

@@ -34,7 +34,7 @@ namespace Nordator.Utilities.UI.GridView
             set
             {
                 if (value != null
-                    && !value.GetType().IsAssignableFrom(typeof(DataGridViewNullableImageCell)))
+                    && !typeof(DataGridViewNullableImageCell).IsAssignableFrom(value.GetType()))
                     throw new InvalidCastException("The CellTemplate has to derive from DataGridViewNullableImageCell.");
                 base.CellTemplate = value;
             }

@@ -212,9 +212,9 @@ namespace Nordator.Utilities.UI.GridView
                 printDialog.PrintToFile = false;
                 printDialog.ShowHelp = false;
                 printDialog.ShowNetwork = false;
-                // The dialog starts from the document's own page settings, so the margins,
-                // orientation and paper chosen in page setup carry into the printer settings it
-                // returns.
+                // The document's margins, orientation and paper are copied to the dialog's default
+                // page settings, and the document keeps them after taking the printer settings it
+                // returns, so the choices made in page setup carry into the print.
                 printDialog.PrinterSettings.DefaultPageSettings.Margins = printDocument1.DefaultPageSettings.Margins;
                 printDialog.PrinterSettings.DefaultPageSettings.Landscape = printDocument1.DefaultPageSettings.Landscape;
                 printDialog.PrinterSettings.DefaultPageSettings.PaperSize = printDocument1.DefaultPageSettings.PaperSize;
@@ -224,7 +224,12 @@ namespace Nordator.Utilities.UI.GridView
                     // Taking the dialog's printer settings brings its FromPage and ToPage into
                     // CalculateSizes; the preview closes once the job is sent.
                     printDocument1.DocumentName = m_pageHeader.IsEmpty() ? "document" : m_pageHeader;
+                    // Taking new printer settings resets the document's page settings to that
+                    // printer's defaults, so they are put back, bound to the printer chosen.
+                    PageSettings pageSettings = printDocument1.DefaultPageSettings;
                     printDocument1.PrinterSettings = printDialog.PrinterSettings;
+                    pageSettings.PrinterSettings = printDialog.PrinterSettings;
+                    printDocument1.DefaultPageSettings = pageSettings;
                     printDocument1.Print();
                     this.Close();
                 }
