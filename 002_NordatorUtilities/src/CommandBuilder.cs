@@ -209,10 +209,11 @@ namespace Nordator.Utilities
             }
 
             strInsertBuilder.Append(")");
-            if (columnaIdentity != null)
+            // Only SQL Server knows the OUTPUT clause that returns the new identity value.
+            if (columnaIdentity != null && providerType == eComponentDataProvider.SqlServer)
             {
                 strInsertBuilder.Append(" OUTPUT INSERTED.");
-                strInsertBuilder.Append(columnaIdentity.ColumnName);
+                strInsertBuilder.Append(COMMAND_BUILDER_COLUMN_NAME_PREFIX + columnaIdentity.ColumnName + COMMAND_BUILDER_COLUMN_NAME_SUFIX);
             }
             strInsertBuilder.Append(" VALUES (");
             hayColumna = false;

@@ -14,7 +14,7 @@ namespace Nordator.Utilities
     /// </summary>
     public class EmailUtil
     {
-        private const string regExp = @"([a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?\.)+[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?;)*[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?\.)+[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?";
+        private const string regExp = @"^([a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?\.)+[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?;)*[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?\.)+[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?$";
         private System.Collections.ObjectModel.Collection<Attachment> colAttachments;
         /// <summary>
         /// Gets or sets the SMTP server that is used to send e-mail.
@@ -198,7 +198,19 @@ namespace Nordator.Utilities
                     smtpClient.Credentials = NetworkCred;
                 }
                 smtpClient.Send(message);
-                message.Attachments.Dispose();
+                // Stored attachments and the AlternateView property are kept for the next send: they
+                // are rewound and taken out of the message, so disposing it leaves them open.
+                // ClearAttachments releases the attachments.
+                foreach (Attachment att in message.Attachments)
+                    if (att.ContentStream.CanSeek)
+                        att.ContentStream.Position = 0;
+                message.Attachments.Clear();
+                if (avw != null && avw == this.AlternateView)
+                {
+                    if (avw.ContentStream.CanSeek)
+                        avw.ContentStream.Position = 0;
+                    message.AlternateViews.Clear();
+                }
             }
         }
 

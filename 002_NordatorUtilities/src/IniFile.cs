@@ -95,8 +95,11 @@ namespace Nordator.Utilities
         /// <param name="defaultValue">The value returned when the key is not found.</param>
         public string ReadValue(string section, string key, string defaultValue = "")
         {
-            System.Text.StringBuilder temp = new System.Text.StringBuilder(255);
-            GetPrivateProfileString(section, key, defaultValue, temp, 255, this.FilePath);
+            int size = 255;
+            System.Text.StringBuilder temp = new System.Text.StringBuilder(size);
+            // A value that fills the buffer may have been cut, so it is read again with a larger one.
+            while (GetPrivateProfileString(section, key, defaultValue, temp, size, this.FilePath) == size - 1)
+                temp = new System.Text.StringBuilder(size *= 2);
             return temp.ToString();
         }
 

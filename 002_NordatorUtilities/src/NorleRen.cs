@@ -1383,6 +1383,10 @@ namespace Nordator.Utilities
 			if (pos < 0)
 				return sBuf;
 
+			// A replacement holding the searched value would bring it back on every pass.
+			if (newValue != null && newValue.Contains(oldValue))
+				return sBuf.Replace(oldValue, newValue);
+
 			return ReplaceAllOccurrences(sBuf.Replace(oldValue, newValue), oldValue, newValue);
 		}
 

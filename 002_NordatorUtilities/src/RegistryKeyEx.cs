@@ -89,7 +89,11 @@ namespace Nordator.Utilities
                     // it is passed by ref.
                     uint lpcbData = 1024;
                     StringBuilder lpData = new StringBuilder(1024);
-                    RegistryKeyEx.RegistryWOW6432.RegQueryValueEx(hkey, inPropertyName, 0, ref lpRegKeyType, lpData, ref lpcbData);
+                    // A failed query, such as an absent value or one larger than the buffer, and a
+                    // value of no string type (REG_SZ 1, REG_EXPAND_SZ 2, REG_MULTI_SZ 7) also
+                    // return null.
+                    if (RegistryKeyEx.RegistryWOW6432.RegQueryValueEx(hkey, inPropertyName, 0, ref lpRegKeyType, lpData, ref lpcbData) != 0 || (lpRegKeyType != 1 && lpRegKeyType != 2 && lpRegKeyType != 7))
+                        return null;
                     return lpData.ToString();
                 }
                 finally

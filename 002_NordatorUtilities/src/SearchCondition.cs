@@ -223,7 +223,7 @@ namespace Nordator.Utilities
                } else
 					if ((op == eSearchByOperator.And) || (op == eSearchByOperator.NotAnd))
 					{
-						command.Append(cmdBuilder.GetBitCompare(condition.Field, condition.Operator, condition.Value));
+						command.Append(cmdBuilder.GetBitCompare(condition.Field, op, condition.Value));
 					}
 					else
 						if (op == eSearchByOperator.EqualOrNULL) {
@@ -428,9 +428,11 @@ namespace Nordator.Utilities
 					if (((SearchConditionItem)obj).Field == field)
 						searchCond.list.RemoveAt(i);
 				} else if (obj is SearchCondition) {
-					// Nested groups are pruned in place and kept in the list, even if they become
-					// empty.
+					// Nested groups are pruned in place; one left empty is removed too, so no empty
+					// parentheses reach the built text.
 					Remove((SearchCondition)obj, field);
+					if (((SearchCondition)obj).Count == 0)
+						searchCond.list.RemoveAt(i);
 				} else
 					if (obj is String) {
                if (string.Compare((String)obj, field, true) == 0)

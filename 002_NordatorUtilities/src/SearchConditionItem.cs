@@ -59,10 +59,11 @@ namespace Nordator.Utilities
             this._value = _value;
             this._defaultOperator = _defaultOperator;
             this._joiner = _joiner;
-            // The _defaultOperator argument is always replaced with a value derived from the field
-            // type: Like for String fields and Equal for all others. To use another default, set
-            // DefaultOperator after construction.
-            if (_type == eSearchFieldType.String)
+            // A Default _defaultOperator argument is replaced with a value derived from the field
+            // type: Like for String fields and Equal for all others.
+            if (_defaultOperator != eSearchByOperator.Default)
+                this._defaultOperator = _defaultOperator;
+            else if (_type == eSearchFieldType.String)
             {
                 this._defaultOperator = eSearchByOperator.Like;
             }

@@ -177,7 +177,7 @@ namespace Nordator.Utilities
             int[] ch = new int[]{ 29, 23, 19, 17, 13, 11, 7, 5, 3, 2 };
             // The first character is tested before digits are extracted, so a leading space or
             // separator fails.
-            if (strniss[0] != '1' && strniss[0] != '2') return false;           
+            if (strniss.Length == 0 || strniss[0] != '1' && strniss[0] != '2') return false;           
             if (ToInt(strniss, nniss, LEN_NISS, false) != LEN_NISS) return false;
 
             // Check digit = 9 − (weighted sum of the first ten digits mod 10), using the weights

@@ -29,9 +29,15 @@ namespace Nordator.Utilities.Tests
         {
             var cb = new CommandBuilder(eComponentDataProvider.SqlServer);
             var r = Row();
-            Assert.Equal("INSERT INTO T ([Name], [When], [Active], [Amount]) OUTPUT INSERTED.Id VALUES ('O''Brien', '2020/01/02 03:04:05', 1, 1.5)", cb.GetInsertStatement(r));
+            Assert.Equal("INSERT INTO T ([Name], [When], [Active], [Amount]) OUTPUT INSERTED.[Id] VALUES ('O''Brien', '2020/01/02 03:04:05', 1, 1.5)", cb.GetInsertStatement(r));
             Assert.Equal("UPDATE T SET [Name] = 'O''Brien', [When] = '2020/01/02 03:04:05', [Active] = 1, [Amount] = 1.5 WHERE [Id] = 5", cb.GetUpdateStatement(r));
             Assert.Equal("DELETE FROM T WHERE [Id] = 5", cb.GetDeleteStatement(r));
+        }
+
+        [Fact]
+        public void U3_InsertWithAutoIncrementOutsideSqlServerHasNoOutputClause()
+        {
+            Assert.Equal("INSERT INTO T ([Name], [When], [Active], [Amount]) VALUES ('O''Brien', #2020/01/02 03:04:05#, true, 1.5)", new CommandBuilder().GetInsertStatement(Row()));
         }
 
         [Fact]

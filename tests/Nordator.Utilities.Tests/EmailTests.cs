@@ -45,6 +45,7 @@ namespace Nordator.Utilities.Tests
             Assert.True(EmailUtil.IsValidEmail("ana.silva@example.org"));
             Assert.True(EmailUtil.IsValidEmail("a@example.org;b@example.pt"));
             Assert.False(EmailUtil.IsValidEmail("ana.silva@"));
+            Assert.False(EmailUtil.IsValidEmail("write to ana@example.org today"));
             Assert.True(EmailUtil.IsValidEmail("Ana <ana@example.org>", true));
             Assert.False(EmailUtil.IsValidEmail("not an address", true));
 
@@ -141,6 +142,29 @@ namespace Nordator.Utilities.Tests
             mail.SendEMail();
 
             Assert.Contains("view from the property", Decoded(Received(subject)));
+        }
+
+        [Fact]
+        public void U33_SendEMailTwiceSendsTheStoredAttachmentAndViewBothTimes()
+        {
+            string attachment = Path.Combine(dir, "twice.txt");
+            File.WriteAllText(attachment, "sent twice");
+            string first = "U33 first " + Guid.NewGuid().ToString("N"), second = "U33 second " + Guid.NewGuid().ToString("N");
+            var mail = NewMail(first);
+            mail.To = "ana@example.org";
+            mail.Body = "body";
+            mail.AlternateView = AlternateView.CreateAlternateViewFromString("<p>stored view</p>", null, MediaTypeNames.Text.Html);
+            mail.AddAttachment(attachment);
+            mail.SendEMail();
+            mail.Subject = second;
+            mail.SendEMail();
+            mail.ClearAttachments();
+
+            foreach (string subject in new[] { first, second })
+            {
+                Assert.Contains("sent twice", Decoded(Received(subject)));
+                Assert.Contains("stored view", Decoded(Received(subject)));
+            }
         }
 
         /// <summary>The message text with each base64 body part decoded in place.</summary>

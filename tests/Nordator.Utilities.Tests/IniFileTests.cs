@@ -51,6 +51,7 @@ namespace Nordator.Utilities.Tests
                 Assert.Equal(@"C:\Programas\Nordator <1> & 'b'", RegistryKeyEx.RegistryWOW6432.GetRegKey64(RegistryKeyEx.RegHive.HKEY_CURRENT_USER, @"Software\Nordator\U43", "Path"));
                 Assert.Equal(@"C:\Programas\Nordator <1> & 'b'", RegistryKeyEx.RegistryWOW6432.GetRegKey32(RegistryKeyEx.RegHive.HKEY_CURRENT_USER, @"SOFTWARE\Nordator\U43", "path"));
                 Assert.Null(RegistryKeyEx.RegistryWOW6432.GetRegKey64(RegistryKeyEx.RegHive.HKEY_LOCAL_MACHINE, @"SOFTWARE\Nordator\Missing", "Path"));
+                Assert.Null(RegistryKeyEx.RegistryWOW6432.GetRegKey64(RegistryKeyEx.RegHive.HKEY_CURRENT_USER, @"Software\Nordator\U43", "Absent"));
             }
             finally
             {

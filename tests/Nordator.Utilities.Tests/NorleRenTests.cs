@@ -112,6 +112,7 @@ namespace Nordator.Utilities.Tests
             Assert.Equal("a-b+c-d", NorleRen.ReplaceNthOccurrence("a-b-c-d", 2, "-", "+"));
             Assert.Equal("a-b", NorleRen.ReplaceNthOccurrence("a-b", 3, "-", "+"));
             Assert.Equal("a.b", NorleRen.ReplaceAllOccurrences("a....b", "..", "."));
+            Assert.Equal("baab", NorleRen.ReplaceAllOccurrences("bab", "a", "aa"));
             Assert.Equal("Hello Ann, bye Ann", NorleRen.StringReplace("Hello NAME, bye name", new Hashtable { { "Name", "Ann" } }));
             Assert.Equal("a(b)c", NorleRen.GetTextInside("f(a(b)c)d"));
             Assert.Equal("", NorleRen.GetTextInside("f(a(b"));

@@ -103,6 +103,23 @@ namespace Nordator.Utilities.Tests
             Assert.Equal(new object[] { 1, 2 }, sc.Get("Qty").ToArray());
         }
 
+        [Fact]
+        public void U4_DefaultBitOperatorAndGroupEmptiedByRemoveBuildValidText()
+        {
+            var sc = new SearchCondition();
+            sc.Add(new SearchConditionItem(eSearchFieldType.Numeric, "Qty", eSearchByOperator.Undefined, 4) { DefaultOperator = eSearchByOperator.And });
+            Assert.Equal(new[] { "Smart/20", "Smart/5" }, Select(People(), sc));
+
+            sc = new SearchCondition();
+            sc.Add(eSearchFieldType.Numeric, "Qty", eSearchByOperator.Equal, 1);
+            var g = new SearchCondition();
+            g.Add(eSearchFieldType.String, "Name", eSearchByOperator.Like, "Sm*");
+            g.Add(eSearchFieldType.String, "Name", eSearchByOperator.Like, "J*", eSearchByConditionJoiner.OR);
+            sc.Add(g);
+            sc.Remove("Name");
+            Assert.Equal(" WHERE  (Qty = 1) ", sc.Build());
+        }
+
         // Issue 13 item 1: a string's default is null, so NULL text must still count as different.
         [Fact]
         public void U4_DifferentOrNullOnTextSelectsTheNullRows()

@@ -27,6 +27,7 @@ namespace Nordator.Utilities.Tests
             Assert.False(Validacao.CheckNISS("12345678901"));
             Assert.False(Validacao.CheckNISS("32345678902"));
             Assert.False(Validacao.CheckNISS("1234567890"));
+            Assert.False(Validacao.CheckNISS(""));
 
             Assert.True(Validacao.CheckNIB("0035 0651 00000020730 48"));
             Assert.False(Validacao.CheckNIB("003506510000002073049"));
