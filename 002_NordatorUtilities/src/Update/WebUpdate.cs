@@ -180,7 +180,10 @@ namespace Nordator.Utilities.Update
 							if (downloadException != null)
 								throw (downloadException);
 							if (iTimeoutCounter == 0)
+							{
+								wc.CancelAsync();
 								throw new TimeoutException("Timeout downloading update file - " + sFileName);
+							}
 
 							if (bDownloadCanceled)
 								throw new OperationCanceledException("Canceled while downloading update file - " + sFileName);
