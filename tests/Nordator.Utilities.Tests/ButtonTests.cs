@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -67,6 +68,28 @@ namespace Nordator.Utilities.Tests
                 };
                 timer.Start();
                 Assert.Equal(DialogResult.OK, form.ShowDialog());
+            }
+        }
+
+        [Fact]
+        public void U74_ImageButtonSizeModeTakesTheFirstPictureAndIsWrittenOut()
+        {
+            using (var form = new Form())
+            using (Bitmap picture = new Bitmap(16, 16))
+            {
+                var stretched = new ImageButton { SizeMode = PictureBoxSizeMode.StretchImage, Size = new Size(40, 40) };
+                var auto = new ImageButton { SizeMode = PictureBoxSizeMode.AutoSize };
+                form.Controls.Add(stretched);
+                form.Controls.Add(auto);
+                form.Show();
+
+                stretched.PictureOut = picture;
+                PictureBox box = stretched.Controls.OfType<PictureBox>().Single();
+                Assert.Equal(PictureBoxSizeMode.StretchImage, box.SizeMode);
+                Assert.Equal(stretched.ClientSize, box.Size);
+                // The designer writes out AutoSize, so the form's code sets it at run time.
+                Assert.True(TypeDescriptor.GetProperties(auto)["SizeMode"].ShouldSerializeValue(auto));
+                form.Close();
             }
         }
     }

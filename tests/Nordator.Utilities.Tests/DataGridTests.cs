@@ -16,6 +16,11 @@ namespace Nordator.Utilities.Tests
             public Rectangle Bounds(Rectangle cell) { return GetControlBounds(cell); }
         }
 
+        public class Car
+        {
+            public string Nome { get; set; }
+        }
+
         class ComboColumn : DataGridComboBoxColumn
         {
             public ComboColumn(DataView colours) : base(1, colours, "Nome", "Id") { }
@@ -97,6 +102,28 @@ namespace Nordator.Utilities.Tests
                 Assert.Equal(-1, grid.CurrentColumnHover);
                 grid.Leave();
                 Assert.Equal(3, hovers);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void U60_LabelColumnPaintsAnEmptyValue()
+        {
+            var cars = new System.Collections.Generic.List<Car> { new Car { Nome = "Um" }, new Car() };
+            var label = new LabelColumn { MappingName = "Nome", HeaderText = "Nome" };
+            var style = new DataGridTableStyle { MappingName = cars.GetType().Name };
+            style.GridColumnStyles.Add(label);
+
+            using (var form = new Form { ClientSize = new Size(300, 200) })
+            {
+                var grid = new Grid { Dock = DockStyle.Fill };
+                grid.TableStyles.Add(style);
+                grid.DataSource = cars;
+                form.Controls.Add(grid);
+                form.Show();
+                using (var bmp = new Bitmap(grid.Width, grid.Height))
+                    grid.DrawToBitmap(bmp, new Rectangle(0, 0, grid.Width, grid.Height));
+                Assert.Equal(2, grid.BindingContext[cars].Count);
                 form.Close();
             }
         }

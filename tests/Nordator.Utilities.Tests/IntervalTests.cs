@@ -36,5 +36,24 @@ namespace Nordator.Utilities.Tests
                 form.Close();
             }
         }
+
+        [Fact]
+        public void U73_NumberNotFinishedAddsNoBorder()
+        {
+            using (var form = new Form())
+            {
+                var numbers = new Interval();
+                form.Controls.Add(numbers);
+                form.Show();
+
+                numbers.Start.Text = "-";
+                numbers.ValEnd = 500;
+                Assert.Equal(" WHERE  (Price <= 500) ", numbers.GetSearchCondition("Price").Build());
+                numbers.ValStart = 10;
+                numbers.End.Text = "-";
+                Assert.Equal(" WHERE  (Price >= 10) ", numbers.GetSearchCondition("Price").Build());
+                form.Close();
+            }
+        }
     }
 }

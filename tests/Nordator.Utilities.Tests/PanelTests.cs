@@ -93,5 +93,27 @@ namespace Nordator.Utilities.Tests
                 form.Close();
             }
         }
+
+        [Fact]
+        public void U54_LineUpContentKeepsTheInnerPanelScrolled()
+        {
+            using (var form = new Form { ClientSize = new Size(300, 300) })
+            {
+                var panel = new TitledPanel2 { Height = 100 };
+                panel.InnerPanel.AutoScroll = true;
+                for (int i = 0; i < 5; i++)
+                    panel.InnerPanel.Controls.Add(new TextBox { Multiline = true, Height = 40 });
+                form.Controls.Add(panel);
+                form.Show();
+                panel.LineUpContent();
+                panel.InnerPanel.AutoScrollPosition = new Point(0, 60);
+                Assert.Equal(-60, panel.InnerPanel.AutoScrollPosition.Y);
+
+                panel.LineUpContent();
+                int scrolled = panel.InnerPanel.AutoScrollPosition.Y;
+                Assert.Equal(new[] { 0, 42, 84, 126, 168 }, panel.InnerControls.Select(c => c.Top - scrolled));
+                form.Close();
+            }
+        }
     }
 }

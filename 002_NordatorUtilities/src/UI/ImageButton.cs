@@ -148,7 +148,7 @@ namespace Nordator.Utilities.UI
 		/// </summary>
 		[Category("Appearance")]
 		[Browsable(true)]
-		[DefaultValue(PictureBoxSizeMode.AutoSize)]
+		[DefaultValue(PictureBoxSizeMode.Normal)]
 		[Description("Modo de escalonamento da imagem")]
 		public PictureBoxSizeMode SizeMode
 		{
@@ -384,12 +384,12 @@ namespace Nordator.Utilities.UI
 		/// </summary>
 		private void RefreshPicture()
 		{
-			// Applies the size mode, alignment and state again, in that order. The alignment reads
-			// the picture size that SizeMode sets, and State puts the image for the current state
-			// into the picture.
+			// Applies the state, size mode and alignment again, in that order. State puts the image
+			// for the current state into the picture, which SizeMode needs, and the alignment reads
+			// the picture size that SizeMode sets.
+			State = this.state;
 			SizeMode = _sizeMode;
 			ImageAlign = _imageAlign;
-			State = this.state;
 			this.Invalidate();
 		}
 		#endregion

@@ -265,6 +265,9 @@ namespace Nordator.Utilities.UI
 			get {return _strPicture; }
 			set
 			{
+				// The image and stream of an earlier load are released once they are replaced.
+				Image oldImage = pictureBox1.Image;
+				MemoryStream oldMs = ms;
 				_strPicture = (value==null) ? String.Empty : value;
 				if (!String.IsNullOrEmpty(_strPicture))
 				{
@@ -301,6 +304,8 @@ namespace Nordator.Utilities.UI
 				}
 				if (String.IsNullOrEmpty(_strPicture))
 					pictureBox1.Image = null;
+				if (oldImage != null) oldImage.Dispose();
+				if (oldMs != null && oldMs != ms) oldMs.Dispose();
 			}
 		}
 		#endregion

@@ -2,9 +2,9 @@
  * Shows two text boxes side by side between a leading label and a middle label, and turns what the
  * user typed into a range search on one field. DataType sets the validation of both boxes. It also
  * decides whether GetSearchCondition reads the borders as doubles, through ValStart/ValEnd and
- * GetDim, or as raw text. A border whose text is blank or only whitespace adds no condition. Each
- * resize recomputes the layout so the middle label stays centred and both boxes share the
- * remaining width equally.
+ * GetDim, or as raw text. A border whose text is blank or only whitespace, or in numeric mode does
+ * not parse, adds no condition. Each resize recomputes the layout so the middle label stays centred
+ * and both boxes share the remaining width equally.
  */
 using System;
 using System.Windows.Forms;
@@ -289,20 +289,21 @@ namespace Nordator.Utilities.UI
     /// </example>
     public SearchCondition GetSearchCondition(eSearchFieldType fieldType, string fieldName)
     {
-      // Stays null when both borders are blank, so callers get null rather than an empty
+      // Stays null when neither border adds a condition, so callers get null rather than an empty
       // SearchCondition and must check for it.
       SearchCondition sc = null;
 
-      if (!StartBlank)
+      if (!StartBlank && ((int)DataType != 0 || ValStart.HasValue))
       {
         sc = new SearchCondition();
-        // For the zero data type, the border value comes from ValStart, which assumes the text
-        // parses as a double; if it does not parse, ValStart is null and reading Value throws.
-        // Example: borders "10" and "500" give field >= 10.0 followed by field <= 500.0.
+        // For the zero data type, the border value comes from ValStart; text that does not parse
+        // as a double, such as a lone sign, leaves ValStart null and the border out, as in
+        // ValidateValues. Example: borders "10" and "500" give field >= 10.0 followed by
+        // field <= 500.0.
         object o = (int)DataType == 0 ? (object)ValStart.Value : txtStart.Text;
         sc.Add(new SearchConditionItem(fieldType, fieldName, eSearchByOperator.GreaterEqual, o));
       }
-      if (!EndBlank)
+      if (!EndBlank && ((int)DataType != 0 || ValEnd.HasValue))
       {
         // The end border may be the only one filled in. Example: a blank start and an end of "500"
         // give one LowerEqual item.

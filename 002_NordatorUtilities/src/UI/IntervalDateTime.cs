@@ -295,9 +295,9 @@ namespace Nordator.Utilities.UI
     /// <returns>True if the values typed are valid for a interval, otherwise false.</returns>
     public bool ValidateValues()
     {
-      // A border that is not checked always passes; otherwise the full values are compared, time
-      // of day included, while GetSearchCondition compares whole days.
-      return (!dateStart.Checked || !dateEnd.Checked || dateStart.Value <= dateEnd.Value);
+      // A border that is not checked always passes; otherwise the days are compared without the
+      // time of day, as GetSearchCondition uses whole days.
+      return (!dateStart.Checked || !dateEnd.Checked || dateStart.Value.Date <= dateEnd.Value.Date);
     }
 
     private void Interval_Resize(object sender, System.EventArgs e)

@@ -173,7 +173,8 @@ namespace Nordator.Utilities.UI
 			{
 				sTooltip = value;
 				// The ToolTip is created on first use inside components, so Dispose frees it along
-				// with the rest; an empty value disposes it and sets the field back to null.
+				// with the rest; an empty value disposes it, sets the field back to null and clears
+				// the image button's tooltip too.
 				if(!string.IsNullOrEmpty(sTooltip))
 				{
 					if(toolTip1 == null)
@@ -191,6 +192,7 @@ namespace Nordator.Utilities.UI
 						toolTip1.Dispose();
 						toolTip1 = null;
 					}
+					imgButton.Tooltip = sTooltip;
 				}
 			}
 		}

@@ -387,16 +387,16 @@ namespace Nordator.Utilities.UI
                 controls.Sort(controlComparer);
             }
 
-            Point scrollPos = AutoScrollPosition;
+            Point scrollPos = panel1.AutoScrollPosition;
             // AutoScrollPosition reads back as negative offsets but is set with positive ones, so
             // the values are made positive here to be restored later.
             scrollPos = new Point(Math.Abs(scrollPos.X), Math.Abs(scrollPos.Y));
 
-            bool tempIsScrolling = AutoScroll;
+            bool tempIsScrolling = panel1.AutoScroll;
             // Scrolling is turned off and pending window messages, including user input, are
             // processed before repositioning. The saved flag and scroll position are put back
             // afterwards.
-            AutoScroll = false;
+            panel1.AutoScroll = false;
             Application.DoEvents();
 
             SuspendLayout();
@@ -406,8 +406,8 @@ namespace Nordator.Utilities.UI
                 c.Top = y;
                 y += c.Height + 2;
             }
-            AutoScroll = tempIsScrolling;
-            AutoScrollPosition = scrollPos;
+            panel1.AutoScroll = tempIsScrolling;
+            panel1.AutoScrollPosition = scrollPos;
             Invalidate();
             // ResumeLayout(false) followed by an explicit PerformLayout runs a single layout pass
             // after all Top values are set.

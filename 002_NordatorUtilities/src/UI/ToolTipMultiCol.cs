@@ -174,10 +174,11 @@ namespace Nordator.Utilities.UI
 			{
 				TextFormatFlags flags = TextFormatFlags.ExpandTabs | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak | TextFormatFlags.LeftAndRightPadding;
 				// The visual-style text path is used only with the default font; a custom Font
-				// goes through new event arguments that carry it.
+				// goes through new event arguments that carry it. Both paths draw across the full
+				// width that Popup sized for the widest row.
 				if(vsRenderer != null && Font == null)
 				{
-					Rectangle textRect = new Rectangle(e.Bounds.X + 6, e.Bounds.Y + 2, e.Bounds.Width - 12, e.Bounds.Height - 4);
+					Rectangle textRect = new Rectangle(e.Bounds.X, e.Bounds.Y + 2, e.Bounds.Width, e.Bounds.Height - 4);
 					vsRenderer.DrawText(e.Graphics, textRect, e.ToolTipText, false, flags);
 				}
 				else

@@ -67,7 +67,7 @@ public class DataGridLabelColumn : BaseColumnStyle
         }
         else
         {
-            text = this.GetColumnValueAtRow(source, rowNum).ToString();
+            text = Convert.ToString(this.GetColumnValueAtRow(source, rowNum));
         }
         Font cellFont = this.DataGridTableStyle.DataGrid.Font;
         g.DrawString(text, cellFont, foreBrush, bounds, format);
