@@ -61,15 +61,16 @@ namespace Nordator.Utilities
             this._joiner = _joiner;
             // A Default _defaultOperator argument is replaced with a value derived from the field
             // type: Like for String fields and Equal for all others.
-            if (_defaultOperator != eSearchByOperator.Default)
-                this._defaultOperator = _defaultOperator;
-            else if (_type == eSearchFieldType.String)
+            if (_defaultOperator == eSearchByOperator.Default)
             {
-                this._defaultOperator = eSearchByOperator.Like;
-            }
-            else
-            {
-                this._defaultOperator = eSearchByOperator.Equal;
+                if (_type == eSearchFieldType.String)
+                {
+                    this._defaultOperator = eSearchByOperator.Like;
+                }
+                else
+                {
+                    this._defaultOperator = eSearchByOperator.Equal;
+                }
             }
         }
 
