@@ -29,28 +29,14 @@ namespace Nordator.Utilities
         #endregion Nested Types
 
 
-        #region Fields (4)
-		#region Fields (1)
-
-		#region Fields (1)
+        #region Fields
 
 		public static DateTime MinDate = new DateTime(1900, 1, 1);
 		public static DateTime MaxDate = new DateTime(2999, 12, 31, 23, 59, 59);
 
-		#endregion Fields (1)
-
-		#endregion Fields (1)
-
-		#region Fields (1)
-
 		private const string OdbcSqlServerDriverFilename = "sqlsrv32.dll";
 
-		#endregion Fields (1)
-		#region Fields (1)
 		public const string EncryptionKey = "ENCRYPTION_KEY_PLACEHOLDER";
-
-		#endregion Fields (1)
-		#region Fields (1)
 
 		private static readonly Dictionary<char, char> charConvertTable =
 			new Dictionary<char, char>
@@ -67,14 +53,10 @@ namespace Nordator.Utilities
 				{ '¨', '~' }
 			};
 
-		#endregion Fields (1)
-		#endregion Fields (4)
+		#endregion Fields
 
 
-		#region Methods (160)
-		#region Methods (89)
-
-		#region Methods (89)
+		#region Methods
 
 		#region ASCII
 
@@ -1917,12 +1899,7 @@ namespace Nordator.Utilities
 		}
 		#endregion Diversos
 		#endregion Diversos
-		#endregion Methods (89)
 
-
-
-		#endregion Methods (89)
-
-		#endregion Methods (160)
+		#endregion Methods
     }
 }
