@@ -93,12 +93,12 @@ namespace Nordator.Utilities
 
 		public static DateTime Get1stDayOfWeek(DateTime data)
 		{
-			return data.AddDays((double)(1 - (int)((data.DayOfWeek == DayOfWeek.Sunday) ? (DayOfWeek)7 : data.DayOfWeek)));
+			return data.AddDays(1 - (int)((data.DayOfWeek == DayOfWeek.Sunday) ? (DayOfWeek)7 : data.DayOfWeek));
 		}
 
 		public static DateTime GetLastDayOfWeek(DateTime data)
 		{
-			return data.AddDays((double)(7 - (int)((data.DayOfWeek == DayOfWeek.Sunday) ? (DayOfWeek)7 : data.DayOfWeek)));
+			return data.AddDays(7 - (int)((data.DayOfWeek == DayOfWeek.Sunday) ? (DayOfWeek)7 : data.DayOfWeek));
 		}
 
 		public static DateTime RemoveSeconds(DateTime data)
