@@ -1316,7 +1316,7 @@ namespace Nordator.Utilities.UI
         {
             if (this.parentCheckCombo.Parent != null)
             {
-                int ctrlId = ((IntPtr)Win32.GetWindowLong(this.parentCheckCombo.Handle, new IntPtr(GWL_ID))).ToInt32();
+                int ctrlId = Win32.GetWindowLong(this.parentCheckCombo.Handle, new IntPtr(GWL_ID)).ToInt32();
                 // notify the parent the selection has been done
                 IntPtr wp = new IntPtr(Win32.MakeLong(ctrlId, (int)NotifyCodes.CBN_SELCHANGE));
                 Win32.SendMessage(this.parentCheckCombo.Parent.Handle, Win32.WM_COMMAND, wp, this.parentCheckCombo.Handle);
