@@ -281,7 +281,7 @@ namespace Nordator.Utilities.UI
 				// Setting No returns early and leaves the current tooltip text and painting as
 				// they are; ToolTip rebuilds the tooltip text, and the label modes repaint.
 				_ShowValue = value;
-				if(_ShowValue == 0) return;
+				if(_ShowValue == eShowPercentageValue.No) return;
 				if(_ShowValue == eShowPercentageValue.ToolTip) RefreshTooltip();
 				else this.Invalidate();
 			}
