@@ -110,8 +110,8 @@ namespace Nordator.Utilities.UI
                                 // e.g. value 5 checks 1 and 4 but not 2.
                                 if (itV > 0)
                                 {
-                                    bool f = ((int)value & itV) == itV;
-                                    cmbbox.Items.Add(itm, f);
+                                    bool isChecked = ((int)value & itV) == itV;
+                                    cmbbox.Items.Add(itm, isChecked);
                                     maxw = Math.Max(maxw, (int)(graphics.MeasureString(itm.ToString(), cmbbox.Font).Width));
                                 }
                             }
