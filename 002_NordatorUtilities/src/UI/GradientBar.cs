@@ -457,15 +457,15 @@ namespace Nordator.Utilities.UI
         /// </summary>
         protected override void OnPaddingChanged(EventArgs e)
         {
-            int num = 0;
+            int minPadding = 0;
 
             if (this.BorderStyle == BorderStyle.FixedSingle)
-                num = 2;
+                minPadding = 2;
             else if (this.BorderStyle == BorderStyle.Fixed3D)
-                num = 3;
+                minPadding = 3;
 
-            if (num > 0)
-                this.Padding = new Padding(Math.Max(this.Padding.Left, num), Math.Max(this.Padding.Top, num), Math.Max(this.Padding.Right, num), Math.Max(this.Padding.Bottom, num));
+            if (minPadding > 0)
+                this.Padding = new Padding(Math.Max(this.Padding.Left, minPadding), Math.Max(this.Padding.Top, minPadding), Math.Max(this.Padding.Right, minPadding), Math.Max(this.Padding.Bottom, minPadding));
             base.OnPaddingChanged(e);
         }
 
