@@ -483,10 +483,10 @@ namespace Nordator.Utilities.UI
 			// Saves the current state, shows the click image, raises Click and then restores the
 			// saved state, so a click made from code shows the pressed image briefly without
 			// leaving it in place.
-			eButtonState objElState = State;
+			eButtonState savedState = State;
 			State = eButtonState.CLICK;
 			base.OnClick(EventArgs.Empty);
-			State = objElState;
+			State = savedState;
 		}
 		#endregion
 	}
