@@ -54,7 +54,7 @@ namespace Nordator.Utilities.UI
 		{
 			#region determinacao da altura e larguura de cada item
 
-			int intMaxItemWidth = 0;
+			int intItemWidth = 0;
 			// An index of -1 carries no item, so it is passed straight to the base class.
 			if (e.Index > -1)
 			{
@@ -64,10 +64,10 @@ namespace Nordator.Utilities.UI
 				{
 					Size oItemSize = e.Graphics.MeasureString(strFontFamily, oFont).ToSize();
 					e.ItemHeight = oItemSize.Height;
-					intMaxItemWidth = oItemSize.Width;
+					intItemWidth = oItemSize.Width;
 				}
-                if (intMaxItemWidth > maxWid)
-                    maxWid = intMaxItemWidth;
+                if (intItemWidth > maxWid)
+                    maxWid = intItemWidth;
                 // Any height above 20 is cut to 20, so a tall typeface is clipped rather than
                 // stretching its row. The width is still kept for the drop-down.
                 if (e.ItemHeight > 20)   // set a maximum height to item drop-down so that it appears similar to the other drop-downs in the form
