@@ -396,7 +396,7 @@ namespace Nordator.Utilities.UI.GridView
             // onPage counts the rows that fit below the title, less 25 for the footer and one for
             // the heading row; for example, a height of 1020 with a title and m_rowHeight 24 gives
             // floor(970 / 24) - 1 = 39.
-            int onPage = Convert.ToInt32(Math.Floor((float)(marginBounds.Height - 25 - (m_pageHeader.Length > 0 ? HEADER_HEIGHT : 0)) / (float)m_rowHeight)) - 1;
+            int onPage = Convert.ToInt32(Math.Floor((float)(marginBounds.Height - FOOTER_HEIGHT - (m_pageHeader.Length > 0 ? HEADER_HEIGHT : 0)) / (float)m_rowHeight)) - 1;
 
             this.m_pageCount = 0;
             // Determina a linha a ser impressa (última + 1)
