@@ -493,7 +493,7 @@ namespace Nordator.Utilities.UI.GridView
                 e.MarginBounds.Height - m_fontHeight);
 
             // Imprime o número de página (atual e total de páginas).
-            string strPageNum = string.Format("Pág {0}/{1}", this.m_pageNo.ToString(), this.m_pageCount.ToString()).ToString();
+            string strPageNum = string.Format("Pág {0}/{1}", this.m_pageNo.ToString(), this.m_pageCount.ToString());
 
             // Centred by moving right by half the width left over after measuring the text within
             // the margin width.
