@@ -94,7 +94,7 @@ namespace Nordator.Utilities.Configuration {
             using (System.IO.Stream sw = new System.IO.FileStream(SettingsFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read)) {
                 BinaryFormatter bf = new BinaryFormatter();
                 bf.Binder = new PreMergeToMergedDeserializationBinder();
-                Object obj = (Object)bf.Deserialize(sw);
+                Object obj = bf.Deserialize(sw);
                 foreach (System.Collections.DictionaryEntry item in (Hashtable)obj) { // adds each item to own collection
                     this[item.Key] = item.Value;
                 }
