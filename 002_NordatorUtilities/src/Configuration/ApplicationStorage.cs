@@ -94,8 +94,8 @@ namespace Nordator.Utilities.Configuration {
             using (System.IO.Stream sw = new System.IO.FileStream(SettingsFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read)) {
                 BinaryFormatter bf = new BinaryFormatter();
                 bf.Binder = new PreMergeToMergedDeserializationBinder();
-                Object obj = bf.Deserialize(sw);
-                foreach (System.Collections.DictionaryEntry item in (Hashtable)obj) { // adds each item to own collection
+                Object loaded = bf.Deserialize(sw);
+                foreach (System.Collections.DictionaryEntry item in (Hashtable)loaded) { // adds each item to own collection
                     this[item.Key] = item.Value;
                 }
             }
