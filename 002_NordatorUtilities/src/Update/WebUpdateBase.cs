@@ -287,7 +287,7 @@ namespace Nordator.Utilities.Update
 		private string FillSpaces(string sBuf, int tam)
 		{
 			if (sBuf.Length >= tam) return sBuf;
-			return sBuf + new string((char)' ', tam - Math.Min(sBuf.Length, tam));
+			return sBuf + new string(' ', tam - Math.Min(sBuf.Length, tam));
 		}
 
 		#region IDisposable Members
