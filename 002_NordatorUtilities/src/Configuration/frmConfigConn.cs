@@ -375,7 +375,7 @@ namespace Nordator.Utilities.Configuration
 
                 // Every row is written back under the prefix, with DBNull values stored as null.
                 foreach (DataRow rw in dtOtherValues.Rows)
-                    ((Hashtable)ApplicationStorage.Current)["Other_Settings_" + rw["Setting"].ToString()] = (rw.IsNull("Value")
+                    ApplicationStorage.Current["Other_Settings_" + rw["Setting"].ToString()] = (rw.IsNull("Value")
                                                                                                     ? null
                                                                                                     : rw["Value"].
                                                                                                           ToString());
