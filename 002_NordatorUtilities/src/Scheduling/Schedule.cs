@@ -210,46 +210,46 @@ namespace Nordator.Utilities.Scheduling
                 if (item1.StartDate.Date != item2.StartDate.Date)
                     return null;            // não estão no mesmo dia
 
-            // recurringItem becomes item2 when item2 is one-off, and item1 otherwise. So whenever
+            // baseItem becomes item2 when item2 is one-off, and item1 otherwise. So whenever
             // exactly one entry is one-off, that entry supplies the result's date and cloned
             // fields.
-            IScheduleItem recurringItem = item1;
-            IScheduleItem singleItem = item2;
+            IScheduleItem baseItem = item1;
+            IScheduleItem otherItem = item2;
 
             if (!item2.Recurring)
             {
-                recurringItem = item2;
-                singleItem = item1;
+                baseItem = item2;
+                otherItem = item1;
             }
 
             // An end of 00:00 means running to midnight and never rules out overlap, while
             // touching ranges do not overlap. Example: 09:00–12:00 against 12:00–15:00 returns
             // null, since 12:00 <= 12:00.
-            if ((recurringItem.EndDate.TimeOfDay <= singleItem.StartDate.TimeOfDay && recurringItem.EndDate.TimeOfDay != TimeSpan.Zero) ||
-                (recurringItem.StartDate.TimeOfDay >= singleItem.EndDate.TimeOfDay && singleItem.EndDate.TimeOfDay != TimeSpan.Zero)) // os horários não estão na mesma hora
+            if ((baseItem.EndDate.TimeOfDay <= otherItem.StartDate.TimeOfDay && baseItem.EndDate.TimeOfDay != TimeSpan.Zero) ||
+                (baseItem.StartDate.TimeOfDay >= otherItem.EndDate.TimeOfDay && otherItem.EndDate.TimeOfDay != TimeSpan.Zero)) // os horários não estão na mesma hora
                 return null;
 
-            DateTime intersectionStart = recurringItem.StartDate.Date;
+            DateTime intersectionStart = baseItem.StartDate.Date;
             // The finish date comes from whichever entry ends earlier overall; the start date
-            // always comes from recurringItem.
-            DateTime intersectionFinish = recurringItem.EndDate > singleItem.EndDate ? singleItem.EndDate.Date : recurringItem.EndDate.Date;
+            // always comes from baseItem.
+            DateTime intersectionFinish = baseItem.EndDate > otherItem.EndDate ? otherItem.EndDate.Date : baseItem.EndDate.Date;
 
-            intersectionStart = intersectionStart.Add(recurringItem.StartDate.TimeOfDay < singleItem.StartDate.TimeOfDay ? singleItem.StartDate.TimeOfDay : recurringItem.StartDate.TimeOfDay);
-            TimeSpan recurEnd = recurringItem.EndDate.TimeOfDay;
-            TimeSpan singleEnd = singleItem.EndDate.TimeOfDay;
+            intersectionStart = intersectionStart.Add(baseItem.StartDate.TimeOfDay < otherItem.StartDate.TimeOfDay ? otherItem.StartDate.TimeOfDay : baseItem.StartDate.TimeOfDay);
+            TimeSpan baseEnd = baseItem.EndDate.TimeOfDay;
+            TimeSpan otherEnd = otherItem.EndDate.TimeOfDay;
             // A 00:00 end after the start counts as 24:00, so the choice below takes the other
             // end. Example: 18:00–00:00 against 20:00–22:00 ends at 22:00.
-            if (recurEnd == TimeSpan.Zero && recurringItem.EndDate > recurringItem.StartDate)
-                recurEnd = recurEnd.Add(new TimeSpan(1,0,0,0));
-            if (singleEnd == TimeSpan.Zero && singleItem.EndDate > singleItem.StartDate)
-                singleEnd = singleEnd.Add(new TimeSpan(1,0,0,0));
+            if (baseEnd == TimeSpan.Zero && baseItem.EndDate > baseItem.StartDate)
+                baseEnd = baseEnd.Add(new TimeSpan(1,0,0,0));
+            if (otherEnd == TimeSpan.Zero && otherItem.EndDate > otherItem.StartDate)
+                otherEnd = otherEnd.Add(new TimeSpan(1,0,0,0));
 
-            intersectionFinish = intersectionFinish.Add(recurEnd < singleEnd ? recurEnd : singleEnd);
+            intersectionFinish = intersectionFinish.Add(baseEnd < otherEnd ? baseEnd : otherEnd);
 
-            // Available, Codigo and Observacoes come from recurringItem; the result recurs only if
+            // Available, Codigo and Observacoes come from baseItem; the result recurs only if
             // both inputs do.
-            IScheduleItem result = (IScheduleItem)recurringItem.Clone();
-            result.OriginalStartDate = recurringItem.OriginalStartDate;     // apesar do clone já copiar isto, fica aqui por motivos históricos
+            IScheduleItem result = (IScheduleItem)baseItem.Clone();
+            result.OriginalStartDate = baseItem.OriginalStartDate;     // apesar do clone já copiar isto, fica aqui por motivos históricos
             result.StartDate = intersectionStart;
             result.EndDate = intersectionFinish;
             result.Recurring = item1.Recurring && item2.Recurring;
