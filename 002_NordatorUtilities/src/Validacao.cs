@@ -118,7 +118,7 @@ namespace Nordator.Utilities
         public static bool CheckNIF(string nif)
         {
             nif = nif?.Trim();
-            if (nif == null || nif.Length != 9) return false;
+            if (nif == null || nif.Length != LEN_NIF) return false;
 
             return CheckNifCC(nif);
         }
@@ -243,7 +243,7 @@ namespace Nordator.Utilities
             // ISBN-10. X counts as 10 anywhere in the string. The first nine digits are weighted
             // 1..9, and the sum mod 11 must equal the tenth. Example 0306406152: the sum is 145,
             // and 145 mod 11 = 2.
-            if (ToInt(strisbn, n, 10, true) != 10) return false;
+            if (ToInt(strisbn, n, LEN_ISBN, true) != LEN_ISBN) return false;
             
             for (int i = 0; i < 9; i++)
             {
