@@ -125,9 +125,9 @@ namespace System.Windows.Forms
 			// caps each loaded string at 256 characters.
 			if (hInst != System.IntPtr.Zero)
 			{
-				InputBoxDialog.NativeMethods.LoadString(hInst, 800u, tmp, tmp.Capacity);
+				InputBoxDialog.NativeMethods.LoadString(hInst, OK_CAPTION, tmp, tmp.Capacity);
 				btnOK.Text = tmp.ToString();
-				InputBoxDialog.NativeMethods.LoadString(hInst, 801u, tmp, tmp.Capacity);
+				InputBoxDialog.NativeMethods.LoadString(hInst, CANCEL_CAPTION, tmp, tmp.Capacity);
 				btnCancel.Text = tmp.ToString();
 			}
 			StartPosition = FormStartPosition.CenterScreen;
