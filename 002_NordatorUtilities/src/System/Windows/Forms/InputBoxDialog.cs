@@ -192,7 +192,7 @@ namespace System.Windows.Forms
 					// The prompt is measured wrapped to the label width. If it needs more height
 					// than the label has, the form grows by the difference and the top-and-bottom
 					// anchored label stretches to match.
-					if (size.Height > (float)lblPrompt.Height)
+					if (size.Height > lblPrompt.Height)
 					{
 						Height += (int)size.Height - lblPrompt.Height;
 					}
