@@ -8,7 +8,7 @@ namespace Nordator.Utilities
 {
     public static class ClasseEstupefaciente
     {
-        public static byte[] SubstanciasControladas = { 1, 4, 5, 6 };
+        public static byte[] SubstanciasControladas = { (byte)eClassEstupefaciente.TabelaIA, (byte)eClassEstupefaciente.TabelaIIA, (byte)eClassEstupefaciente.TabelaIIB, (byte)eClassEstupefaciente.TabelaIIC };
     }
 
 }
