@@ -84,7 +84,7 @@ namespace Nordator.Utilities
                     if (lResult != 0)
                         return null;
 
-                    uint lpRegKeyType = (uint)0;
+                    uint lpRegKeyType = 0;
                     // lpcbData carries the buffer size in and the written size out, which is why
                     // it is passed by ref.
                     uint lpcbData = 1024;
