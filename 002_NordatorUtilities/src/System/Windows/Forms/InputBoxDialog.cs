@@ -120,9 +120,8 @@ namespace System.Windows.Forms
 			InitializeComponent();
 			StringBuilder tmp = new StringBuilder(256);
 			IntPtr hInst = InputBoxDialog.NativeMethods.LoadLibrary(Environment.SystemDirectory + "\\User32.dll");
-			// 800 and 801 are the same ids as OK_CAPTION and CANCEL_CAPTION. If User32.dll can't
-			// be loaded, the designer captions "&OK" and "&Cancel" stay, and the reused buffer
-			// caps each loaded string at 256 characters.
+			// If User32.dll can't be loaded, the designer captions "&OK" and "&Cancel" stay, and the
+			// reused buffer caps each loaded string at 256 characters.
 			if (hInst != System.IntPtr.Zero)
 			{
 				InputBoxDialog.NativeMethods.LoadString(hInst, OK_CAPTION, tmp, tmp.Capacity);
